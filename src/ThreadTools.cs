@@ -1,0 +1,26 @@
+using System.Threading;
+
+namespace GPSTracer
+{
+	/// <summary>
+	/// ThreadTools 的摘要说明。
+	/// </summary>
+	internal class ThreadTools
+	{
+		public ThreadTools()
+		{
+		}
+
+		/// <summary>
+		/// Background threads do not keep the process alive at exit, so unfinished work is dropped.
+		/// </summary>
+		public static Thread BackgroundRun(ThreadStart start)
+		{
+			Thread __t = new Thread(start);
+			__t.IsBackground = true;
+			__t.Start();
+
+			return __t;
+		}
+	}
+}
