@@ -29,7 +29,7 @@ namespace GPSTracer
         {
             m_conn = new SQLiteConnection();
 
-            string sDbFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "GPSTracer.dat");
+            string sDbFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "GPSTracer.dat");
             string strSql;
             if (  File.Exists(sDbFile))
             {
@@ -640,7 +640,7 @@ namespace GPSTracer
                     {
                         if (dataReader.Read())
                         {
-                            int iIndex = 1;
+                            int iIndex = 2;
 
                             TaskMgr.Instance.IsAutoRefresh = true;  
 

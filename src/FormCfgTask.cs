@@ -160,7 +160,7 @@ namespace GPSTracer
 
         #region 在线更新器
 
-        private string ServerUri = "http://www.gpsvendor.example/download/tracker/";
+        private string ServerUri = System.Configuration.ConfigurationManager.AppSettings["UpdateServerUri"];
 
         private string UpdateXml = "AutoUpdater.xml";
 
@@ -171,7 +171,7 @@ namespace GPSTracer
                     CurrentFileDate = DateTime.MinValue;
 
             string ServerUrlPath = Path.GetTempPath() + UpdateXml;
-            string CurrentFilePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\" + UpdateXml;
+            string CurrentFilePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + UpdateXml;
 
             if (File.Exists(ServerUrlPath))
                 File.Delete(ServerUrlPath);
@@ -187,7 +187,7 @@ namespace GPSTracer
 
                 if (ServerFileDate != DateTime.MinValue)
                 {
-                    String path = (Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase));
+                    String path = (Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location));
                     if (ServerFileDate < CurrentFileDate)
                     {
                         DialogResult r;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Database = GPSTracer.DBProvider;
-using Common = GPSTracer.Configuration;
+using Database = GPSTracer.Database;
 
 namespace GPSTracer
 {
@@ -21,6 +20,7 @@ namespace GPSTracer
         private System.Windows.Forms.MenuItem menuItem3;
         private System.Windows.Forms.MenuItem menuItemVisitNew;
         private System.Windows.Forms.MenuItem menuItemVisitDetail;
+        private System.Windows.Forms.MenuItem menuItemCustomPosition;
         private System.Windows.Forms.ComboBox comboBox1;
         private System.Windows.Forms.MenuItem menuItemCustomModify;
         private System.Windows.Forms.TextBox txtSearch;
@@ -53,6 +53,7 @@ namespace GPSTracer
             this.menuItem3 = new System.Windows.Forms.MenuItem();
             this.menuItemPicUpload = new System.Windows.Forms.MenuItem();
             this.menuItemVisitDetail = new System.Windows.Forms.MenuItem();
+            this.menuItemCustomPosition = new System.Windows.Forms.MenuItem();
             this.menuItemVisitNew = new System.Windows.Forms.MenuItem();
             this.listViewCustoms = new System.Windows.Forms.ListView();
             this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
@@ -75,6 +76,7 @@ namespace GPSTracer
             this.menuItem1.MenuItems.Add(this.menuItem3);
             this.menuItem1.MenuItems.Add(this.menuItemPicUpload);
             this.menuItem1.MenuItems.Add(this.menuItemVisitDetail);
+            this.menuItem1.MenuItems.Add(this.menuItemCustomPosition);
             this.menuItem1.Text = "客户操作";
             // 
             // menuItemCustomNew
@@ -102,6 +104,12 @@ namespace GPSTracer
             this.menuItemVisitDetail.Enabled = false;
             this.menuItemVisitDetail.Text = "查看回访";
             this.menuItemVisitDetail.Click += new System.EventHandler(this.menuItemVisitDetail_Click);
+            // 
+            // menuItemCustomPosition
+            // 
+            this.menuItemCustomPosition.Enabled = false;
+            this.menuItemCustomPosition.Text = "位置确认";
+            this.menuItemCustomPosition.Click += new System.EventHandler(this.menuItemCustomPosition_Click);
             // 
             // menuItemVisitNew
             // 

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using Database = GPSTracer.DBProvider;
-using Common = GPSTracer.Configuration;
+using Database = GPSTracer.Database;
 
 namespace GPSTracer
 {
@@ -74,6 +73,17 @@ namespace GPSTracer
             }
         }
 
+        private void menuItemCustomPosition_Click(object sender, EventArgs e)
+        {
+            WebService.CustomInfo ci = GetCurrentCustom();
+            if (ci != null)
+            {
+                FormCustomPosition fcp = new FormCustomPosition();
+                fcp.Custom = ci;
+                fcp.ShowDialog();
+            }
+        }
+
         private void menuItemVisitNew_Click(object sender, EventArgs e)
         {
             WebService.CustomInfo ci = GetCurrentCustom();
@@ -122,6 +132,7 @@ namespace GPSTracer
                 menuItemVisitNew.Enabled = comboBox1.SelectedIndex == 3 ? true : false;
                 menuItemVisitDetail.Enabled = true;
                 menuItemCustomModify.Enabled = true;
+                menuItemCustomPosition.Enabled = true;
             }
             else
             {
@@ -129,6 +140,7 @@ namespace GPSTracer
                 menuItemVisitNew.Enabled = false;
                 menuItemVisitDetail.Enabled = false;
                 menuItemCustomModify.Enabled = false;
+                menuItemCustomPosition.Enabled = false;
             }
         }
 	

@@ -12,6 +12,20 @@ namespace GPSTracer
     public class FormMain : Form
     {
         private MainMenu mainMenu;
+        private MenuItem menuItemWork;
+        private MenuItem menuItemCustomNewShort;
+        private MenuItem menuItemCustomList;
+        private MenuItem menuItemCustomVisit;
+        private MenuItem menuItemClockList;
+        private MenuItem menuItemWorkLog;
+        private MenuItem menuItemReport;
+        private MenuItem menuItemSystem;
+        private MenuItem menuItemRegInfo;
+        private MenuItem menuItemCfgReport;
+        private MenuItem menuItemDeviceMgr;
+        private MenuItem menuItemCfgTask;
+        private MenuItem menuItemSeparator;
+        private MenuItem menuItemExit;
         private ListView listViewTasks;
         private ColumnHeader columnHeader3;
         private ColumnHeader columnHeader5;
@@ -49,6 +63,20 @@ namespace GPSTracer
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FormMain));
             this.mainMenu = new System.Windows.Forms.MainMenu();
+            this.menuItemWork = new System.Windows.Forms.MenuItem();
+            this.menuItemCustomNewShort = new System.Windows.Forms.MenuItem();
+            this.menuItemCustomList = new System.Windows.Forms.MenuItem();
+            this.menuItemCustomVisit = new System.Windows.Forms.MenuItem();
+            this.menuItemClockList = new System.Windows.Forms.MenuItem();
+            this.menuItemWorkLog = new System.Windows.Forms.MenuItem();
+            this.menuItemReport = new System.Windows.Forms.MenuItem();
+            this.menuItemSystem = new System.Windows.Forms.MenuItem();
+            this.menuItemRegInfo = new System.Windows.Forms.MenuItem();
+            this.menuItemCfgReport = new System.Windows.Forms.MenuItem();
+            this.menuItemDeviceMgr = new System.Windows.Forms.MenuItem();
+            this.menuItemCfgTask = new System.Windows.Forms.MenuItem();
+            this.menuItemSeparator = new System.Windows.Forms.MenuItem();
+            this.menuItemExit = new System.Windows.Forms.MenuItem();
             this.imageListMain = new System.Windows.Forms.ImageList();
             this.listViewTasks = new System.Windows.Forms.ListView();
             this.columnHeader3 = new System.Windows.Forms.ColumnHeader();
@@ -64,6 +92,90 @@ namespace GPSTracer
             this.columnHeader4 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader6 = new System.Windows.Forms.ColumnHeader();
             this.SuspendLayout();
+            // 
+            // mainMenu
+            // 
+            this.mainMenu.MenuItems.Add(this.menuItemWork);
+            this.mainMenu.MenuItems.Add(this.menuItemSystem);
+            // 
+            // menuItemWork
+            // 
+            this.menuItemWork.MenuItems.Add(this.menuItemCustomNewShort);
+            this.menuItemWork.MenuItems.Add(this.menuItemCustomList);
+            this.menuItemWork.MenuItems.Add(this.menuItemCustomVisit);
+            this.menuItemWork.MenuItems.Add(this.menuItemClockList);
+            this.menuItemWork.MenuItems.Add(this.menuItemWorkLog);
+            this.menuItemWork.MenuItems.Add(this.menuItemReport);
+            this.menuItemWork.Text = "业务";
+            // 
+            // menuItemCustomNewShort
+            // 
+            this.menuItemCustomNewShort.Text = "工作确认";
+            this.menuItemCustomNewShort.Click += new System.EventHandler(this.menuItemCustomNewShort_Click);
+            // 
+            // menuItemCustomList
+            // 
+            this.menuItemCustomList.Text = "客户列表";
+            this.menuItemCustomList.Click += new System.EventHandler(this.menuItemCustomList_Click);
+            // 
+            // menuItemCustomVisit
+            // 
+            this.menuItemCustomVisit.Text = "回访列表";
+            this.menuItemCustomVisit.Click += new System.EventHandler(this.menuItemCustomVisit_Click);
+            // 
+            // menuItemClockList
+            // 
+            this.menuItemClockList.Text = "提醒列表";
+            this.menuItemClockList.Click += new System.EventHandler(this.menuItemClockList_Click);
+            // 
+            // menuItemWorkLog
+            // 
+            this.menuItemWorkLog.Text = "添加日志";
+            this.menuItemWorkLog.Click += new System.EventHandler(this.menuItemWorkLog_Click);
+            // 
+            // menuItemReport
+            // 
+            this.menuItemReport.Text = "即时考勤";
+            this.menuItemReport.Click += new System.EventHandler(this.menuItemReport_Click);
+            // 
+            // menuItemSystem
+            // 
+            this.menuItemSystem.MenuItems.Add(this.menuItemRegInfo);
+            this.menuItemSystem.MenuItems.Add(this.menuItemCfgReport);
+            this.menuItemSystem.MenuItems.Add(this.menuItemDeviceMgr);
+            this.menuItemSystem.MenuItems.Add(this.menuItemCfgTask);
+            this.menuItemSystem.MenuItems.Add(this.menuItemSeparator);
+            this.menuItemSystem.MenuItems.Add(this.menuItemExit);
+            this.menuItemSystem.Text = "系统";
+            // 
+            // menuItemRegInfo
+            // 
+            this.menuItemRegInfo.Text = "个人资料";
+            this.menuItemRegInfo.Click += new System.EventHandler(this.menuItemRegInfo_Click);
+            // 
+            // menuItemCfgReport
+            // 
+            this.menuItemCfgReport.Text = "考勤设置";
+            this.menuItemCfgReport.Click += new System.EventHandler(this.menuItemCfgReport_Click);
+            // 
+            // menuItemDeviceMgr
+            // 
+            this.menuItemDeviceMgr.Text = "GPS设置";
+            this.menuItemDeviceMgr.Click += new System.EventHandler(this.menuItemDeviceMgr_Click);
+            // 
+            // menuItemCfgTask
+            // 
+            this.menuItemCfgTask.Text = "业务设置";
+            this.menuItemCfgTask.Click += new System.EventHandler(this.menuItemCfgTask_Click);
+            // 
+            // menuItemSeparator
+            // 
+            this.menuItemSeparator.Text = "-";
+            // 
+            // menuItemExit
+            // 
+            this.menuItemExit.Text = "退出";
+            this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
             // 
             // imageListMain
             // 
@@ -224,10 +336,10 @@ namespace GPSTracer
                 FormRegister fr = new FormRegister();
                 // Closing here means the handlers below are never subscribed, so the Closing
                 // handler only removes handlers that were never added.
-                if (fr.ShowDialog() == DialogResult.OK)
+                fr.ShowDialog();
+                if (!Database.Instance.IsRegistered())
                 {
-                    // When registration succeeds the app quits, and the user has to start it
-                    // again.
+                    // Closing without registering quits the app.
                     Program.m_bQuit = true;
                     this.Close();
 
@@ -519,6 +631,13 @@ namespace GPSTracer
         {
             FormReport rprtForm = new FormReport();
             rprtForm.ShowDialog();
+        }
+
+        private void menuItemCustomNewShort_Click(object sender, EventArgs e)
+        {
+            //工作确认
+            FormCustomNewShort shortForm = new FormCustomNewShort();
+            shortForm.ShowDialog();
         }
     }
 }

@@ -56,10 +56,10 @@ namespace GPSTracer
 
         private void FormRegister_Closing(object sender, CancelEventArgs e)
         {
-            // Only a pending registration asks before closing, and only while DialogResult is OK;
-            // success sets Cancel, so the form closes after registering without the prompt.
+            // Only a pending registration asks before closing; once the server has accepted it
+            // the form closes without the prompt.
             if (m_bRegMode
-                && DialogResult == DialogResult.OK
+                && !m_bRegOk
                 && MessageBox.Show("尚未注册，是否退出？", "用户注册",
                 MessageBoxButtons.YesNo, MessageBoxIcon.Question,
                 MessageBoxDefaultButton.Button2) == DialogResult.No)

@@ -155,9 +155,10 @@ namespace GPSTracer
         {
             BeginInvoke((MethodInvoker)delegate()
             {
-                // The sender must be a ReportStatus; results with null event args are ignored.
+                // The sender must be a ReportStatus; only this form's manual report (null event
+                // args) is handled, timer-driven results are ignored.
                 ReportStatus rs = (ReportStatus)sender;
-                if (e != null)
+                if (e == null)
                 {
                     buttonPos.Enabled = true;
                     // Success is recognised only by the status text containing "成功".

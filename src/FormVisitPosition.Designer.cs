@@ -3,8 +3,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Media;
 
-using Database = GPSTracer.DBProvider;
-using Common = GPSTracer.Configuration;
+using Database = GPSTracer.Database;
 
 namespace GPSTracer
 {

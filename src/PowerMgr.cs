@@ -235,6 +235,7 @@ namespace GPSTracer
     /// Managed mirror of the native options structure, passed by reference because it is a class.
     /// Field order and types must match the native layout.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
     class MSGQUEUEOPTIONS
     {
         // Size of all the members of the structure that may be specified to

@@ -42,9 +42,9 @@ namespace GPSTracer
         {
             try
             {
-                // CodeBase gives the assembly's own location, and its directory is taken as the
+                // Location gives the assembly's own path, and its directory is taken as the
                 // folder holding the sounds.
-                string path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
                 switch (sound)
                 {

@@ -11,7 +11,7 @@ namespace GPSTracer {
     static class Program {
         public static bool m_bQuit = false;
 
-        private static frmMenu m_frmMain = null;
+        private static FormMain m_frmMain = null;
         private static SharedMemoryLib.EventWaitHandle m_eventStartup;
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace GPSTracer {
 
                         Database.Instance.Open();
 
-                        String fileName = Assembly.GetExecutingAssembly().GetName().CodeBase;
+                        String fileName = Assembly.GetExecutingAssembly().Location;
                         fileName = Path.GetDirectoryName(fileName);
                         String filePath1 = Path.Combine(fileName, "GPSTracer.dat");
 
@@ -95,7 +95,7 @@ namespace GPSTracer {
                                 m_eventStartup.Reset();
 
                                 try {
-                                    m_frmMain = new frmMenu();
+                                    m_frmMain = new FormMain();
                                     // ShowDialog blocks until the menu closes. The Reset
                                     // afterwards drops any signal raised while it was open.
                                     m_frmMain.ShowDialog();
@@ -152,7 +152,7 @@ namespace GPSTracer {
             // the console.
             PowerMgr.Instance.Wakeup();
 
-            String fileName = Assembly.GetExecutingAssembly().GetName().CodeBase;
+            String fileName = Assembly.GetExecutingAssembly().Location;
             fileName = Path.GetDirectoryName(fileName);
             fileName = Path.Combine(fileName, @"Startup.exe");
 

@@ -118,7 +118,7 @@ namespace Microsoft.Wireless
 					// is int-backed.
 					PhoneNumber.AddressType = (AddressType) Marshal.ReadInt32((IntPtr)p);
 					// Skips past the type (4 bytes) to the start of the address string.
-					p += Marshal.SizeOf(PhoneNumber.AddressType);
+					p += sizeof(int);
 					PhoneNumber.Address = Marshal.PtrToStringUni((IntPtr) p);
 				}
 			}
