@@ -279,6 +279,7 @@ namespace GPSTracer {
 			this.listViewReports.Columns.Add(this.columnHeader2);
 			this.listViewReports.Columns.Add(this.columnHeader3);
 			this.listViewReports.FullRowSelect = true;
+			this.listViewReports.MultiSelect = false;
 			this.listViewReports.Location = new System.Drawing.Point(13, 57);
 			this.listViewReports.Name = "listViewReports";
 			this.listViewReports.Size = new System.Drawing.Size(211, 94);

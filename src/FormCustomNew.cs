@@ -296,7 +296,7 @@ namespace GPSTracer
             // preDays is zero or negative, so the reminder fires that many hours before midnight
             // of the picked date. For example, a birthday of 2020-05-10 with 12 hours picked gives
             // "2020-05-09 12:00:00".
-            info.Time = dateTimePickerBirthday.Value.AddHours(preDays).ToString("yyyy-MM-dd HH:mm:ss");
+            info.Time = dateTimePickerBirthday.Value.Date.AddHours(preDays).ToString("yyyy-MM-dd HH:mm:ss");
             info.Content = strcontent;
             string strResult = "";
 			try

@@ -60,6 +60,13 @@ namespace GPSTracer {
 			}
 		}
 
+		private void FormPosConfirm_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			// The timer outlives the closed form; left running it would go on reading the GPS,
+			// and every read puts off the GPS's idle close.
+			this.timerMoniter.Enabled = false;
+		}
+
 		private void timerMoniter_Tick(object sender, System.EventArgs e)
 		{
 			// 监听GPS
@@ -278,6 +285,7 @@ namespace GPSTracer {
 			this.Name = "FormCustomPosition";
 			this.Text = "位置确认";
 			this.Load += new System.EventHandler(this.FormPosConfirm_Load);
+			this.Closing += new System.ComponentModel.CancelEventHandler(this.FormPosConfirm_Closing);
 			this.ResumeLayout(false);
 		}
 		#endregion

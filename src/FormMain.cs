@@ -467,9 +467,10 @@ namespace GPSTracer
                 // A null sender marks a failed refresh, and then the lists are left as they were.
                 if (sender != null)
                 {
-                    // Only the task list is cleared while notices are inserted again, so the
-                    // notice list grows with each successful refresh.
+                    // Both lists are cleared before the held tasks and log replies are inserted
+                    // again, so each entry is listed once.
                     this.listViewTasks.Items.Clear();
+                    this.listViewNote.Items.Clear();
                     List<GPSTracer.WebService.TaskInfo> tasks = TaskMgr.Instance.Tasks;
                     foreach (GPSTracer.WebService.TaskInfo task in tasks)
                     {
@@ -589,7 +590,9 @@ namespace GPSTracer
             FormWorkInfo worLogForm = new FormWorkInfo();
             worLogForm.ShowDialog();
 
-            // Appends without clearing, so tasks already in the lists appear again.
+            // Both lists are cleared first, so tasks already in the lists do not appear again.
+            this.listViewTasks.Items.Clear();
+            this.listViewNote.Items.Clear();
             List<GPSTracer.WebService.TaskInfo> tasks = TaskMgr.Instance.Tasks;
             if (tasks != null)
             {

@@ -29,9 +29,6 @@ namespace GPSTracer
         public FormPicUpload()
         {
             InitializeComponent();
-
-            // PicTypeMgr outlives the form, so the handler is removed again in Closing.
-            PicTypeMgr.Instance.OnRefreshed += new EventHandler(NotifyPicTypeResult);
         }
 
         public CustomInfo Custom
@@ -152,6 +149,8 @@ namespace GPSTracer
         {
             labelCustom.Text += m_customInfo.RealName;
             ShowPicTypes();
+            // PicTypeMgr outlives the form, so the handler is removed again in Closing.
+            PicTypeMgr.Instance.OnRefreshed += new EventHandler(NotifyPicTypeResult);
             PicTypeMgr.Instance.Refresh();
         }
 

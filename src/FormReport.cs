@@ -69,7 +69,7 @@ namespace GPSTracer
             // columnHeader2
             // 
             this.columnHeader2.Text = "结果";
-            this.columnHeader2.Width = 137;
+            this.columnHeader2.Width = 130;
             // 
             // FormReport
             // 

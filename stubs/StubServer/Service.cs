@@ -82,6 +82,7 @@ namespace StubServer
             custom.Username = userName;
             if (reg != null)
                 custom.CompanyId = reg.CompanyId;
+            KeepDates(custom);
             custom.UpdateTime = Stamp();
             store.Customs.Add(custom);
             SetCustomPosition(custom.Id, position);
@@ -99,6 +100,7 @@ namespace StubServer
             }
             custom.Username = old.Username;
             custom.CompanyId = old.CompanyId;
+            KeepDates(custom);
             custom.UpdateTime = Stamp();
             store.Customs[store.Customs.IndexOf(old)] = custom;
             SetCustomPosition(custom.Id, position);
@@ -288,6 +290,16 @@ namespace StubServer
             visit.Id = ++store.LastVisitId;
             visit.UpdateTime = Stamp();
             store.Visits.Add(visit);
+        }
+
+        // Birthday and special day are kept as dates: a missing one (work confirmation sends
+        // none) becomes the zero date of a date column, 1900-01-01.
+        static void KeepDates(CustomInfo custom)
+        {
+            if (string.IsNullOrEmpty(custom.Birthday))
+                custom.Birthday = "1900-01-01";
+            if (string.IsNullOrEmpty(custom.SpecialDay))
+                custom.SpecialDay = "1900-01-01";
         }
 
         // The latest position of a customer replaces the one before.

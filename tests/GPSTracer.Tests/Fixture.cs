@@ -189,6 +189,15 @@ namespace GPSTracer.Tests
             m_watchdog.Dispose();
             m_timer.Enabled = false;
             m_timer.Dispose();
+            // Dialogs the program closed but never disposed are disposed now: a finalizer that
+            // runs at exit, when the fonts are gone, may not be reached by the collection below.
+            foreach (Form form in m_seen)
+            {
+                if (!form.Visible)
+                {
+                    form.Dispose();
+                }
+            }
             // Forms the program leaves undisposed are finalized now, while the fonts they use
             // still exist; at exit they would fail.
             GC.Collect();
