@@ -7,6 +7,7 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet build tests/GPSTracer.Tests/GPSTracer.Tests.csproj -nologo -v q -clp:NoSummary
 out=tests/GPSTracer.Tests/bin/Debug/net48
-cp ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/* "$out/"
+packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
+cp "$packages"/xunit.runner.console/2.9.3/tools/net48/* "$out/"
 cp "$out/GPSTracer.Tests.dll.config" "$out/xunit.console.exe.config"
 MONO_IOMAP=all xvfb-run -a mono "$out/xunit.console.exe" "$out/GPSTracer.Tests.dll" -noshadow -appdomains denied "$@"
