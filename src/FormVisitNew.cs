@@ -264,6 +264,7 @@ namespace GPSTracer
 						__clockNew.textBoxContent.Text = GetClockText(__info);
 						if (__clockNew.ShowDialog() == DialogResult.OK)
 						{
+							ClockMgr.Instance.Refresh();
 						}
 					}
 

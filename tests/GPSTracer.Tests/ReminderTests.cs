@@ -110,6 +110,8 @@ namespace GPSTracer.Tests
                 ui.OnForm = f => Ui.Click(f, "buttonOk");
                 Ui.Click(form, "button1");
                 Assert.Equal(new[] { "新建回访成功！\n是否添加到定时提醒？" }, ui.Messages.ToArray());
+                // Without a refresh the local list holds it only after the next automatic one.
+                ui.Until(() => Database.Instance.GetClocks().Any(c => c.Content.StartsWith("[见面回访][钱七]谈合同")));
             }
             Assert.Equal("2030-06-01 10:00:00", ServerTime(ri, "[见面回访][钱七]谈合同"));
         }

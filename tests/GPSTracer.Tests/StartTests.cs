@@ -70,6 +70,8 @@ namespace GPSTracer.Tests
             start.WorkingDirectory = dir;
             start.UseShellExecute = false;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            // Its own temp folder, so that a program the tester runs does not make this a second start.
+            start.EnvironmentVariables["TMPDIR"] = dir;
             using (Process process = Process.Start(start))
             {
                 try
