@@ -90,7 +90,7 @@ namespace GPSTracer {
 				if(this.pos.LatitudeValid  && this.pos.LongitudeValid)
 				{
 					this.buttonGPS.Enabled = true;
-					strText += String.Format("经度：{0}\r\n纬度：{1}\r\n", this.pos.Latitude, this.pos.Longitude);
+					strText += String.Format("经度：{0}\r\n纬度：{1}\r\n", this.pos.Longitude, this.pos.Latitude);
 				}
 				if(this.pos.SatellitesInViewCountValid)
 				{
