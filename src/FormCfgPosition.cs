@@ -226,6 +226,7 @@ namespace GPSTracer
             this.labelGPSStatus.Location = new System.Drawing.Point(103, 127);
             this.labelGPSStatus.Name = "labelGPSStatus";
             this.labelGPSStatus.Size = new System.Drawing.Size(58, 20);
+            this.labelGPSStatus.Text = "●";
             // 
             // label1
             // 

@@ -541,6 +541,7 @@ namespace GPSTracer {
 				AutoTimer at = lviItem.Tag as AutoTimer;
 				if (at != null) {
 					at.Enabled = !at.Enabled;
+					buttonStartStop.Text = at.Enabled ? "关闭" : "启动";
 				}
 				UpdateTimer(lviItem, at);
 				m_bChange = true;

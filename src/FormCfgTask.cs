@@ -243,12 +243,16 @@ namespace GPSTracer
                         MessageBox.Show("不需要更新！");
                     }
                 }
+                else
+                {
+                    MessageBox.Show("获取更新信息失败！");
+                }
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                btnOnlineUpdate.Enabled = true;
             }
+            btnOnlineUpdate.Enabled = true;
         }
 
         //得到一个文件中包含的的UpdateTime的时间
@@ -258,21 +262,23 @@ namespace GPSTracer
 
             try
             {
-                FileStream fs = new FileStream(filepath, FileMode.Open);
-                System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(fs);
-                while (xmlReader.Read())
+                using (FileStream fs = new FileStream(filepath, FileMode.Open))
                 {
-                    if (xmlReader.Name == "UpdateTime")
+                    System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader(fs);
+                    while (xmlReader.Read())
                     {
-                        string strDate = xmlReader.GetAttribute("Date");
-                        ServerFileDate = DateTime.Parse(strDate);
-                        break;
+                        if (xmlReader.Name == "UpdateTime")
+                        {
+                            string strDate = xmlReader.GetAttribute("Date");
+                            ServerFileDate = DateTime.Parse(strDate);
+                            break;
 
+                        }
                     }
-                }
 
-                xmlReader.Close();
-                fs.Close();
+                    xmlReader.Close();
+                    fs.Close();
+                }
             }
             catch
             {
@@ -292,22 +298,27 @@ namespace GPSTracer
             long FileSize = response.ContentLength;
             System.IO.Stream StResponse = response.GetResponseStream();
             System.IO.Stream StLocal = new System.IO.FileStream(FilePath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Write);
-            //当前下载的大小
-            long DSize = 0;
-            byte[] by = new byte[1024];
-            int osize = StResponse.Read(by, 0, by.Length);
-
-            while (osize > 0)
+            try
             {
-                DSize = osize + DSize;
-                Application.DoEvents();
-                StLocal.Write(by, 0, osize);
-                osize = StResponse.Read(by, 0, by.Length);
-            }
+                //当前下载的大小
+                long DSize = 0;
+                byte[] by = new byte[1024];
+                int osize = StResponse.Read(by, 0, by.Length);
 
-            response.Close();
-            StLocal.Close();
-            StResponse.Close();
+                while (osize > 0)
+                {
+                    DSize = osize + DSize;
+                    Application.DoEvents();
+                    StLocal.Write(by, 0, osize);
+                    osize = StResponse.Read(by, 0, by.Length);
+                }
+            }
+            finally
+            {
+                response.Close();
+                StLocal.Close();
+                StResponse.Close();
+            }
         }
 
         #endregion

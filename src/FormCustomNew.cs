@@ -106,13 +106,13 @@ namespace GPSTracer
                 
                 textBoxRealName.Text = Custom.RealName;
                 textBoxTelephone.Text = Custom.Telephone;
-                // Mobile and Memo are filled in only when Mobile is shorter than 15 characters.
-                // Otherwise both boxes stay empty, and saving writes those empty values back.
+                // Mobile is filled in only when it is shorter than 15 characters; a longer one
+                // stands in for a missing number, and the box stays empty to be filled in.
                 if (Custom.Mobile.Length < 15)
                 {
                     textBoxMobile.Text = Custom.Mobile;
-                    this.textBoxMemo.Text = Custom.Memo;
                 }
+                this.textBoxMemo.Text = Custom.Memo;
                 textBoxAddress.Text = Custom.Address;
                 // An out-of-range Type throws from SelectedIndex, and the first category is used
                 // instead.

@@ -373,8 +373,8 @@ namespace GPSTracer
             else
             {
                 // Quotes are doubled because the name and mobile are spliced into a filter string.
-                // If no local customer matches, nothing happens and no message is shown, leaving
-                // OK disabled.
+                // If no local customer matches, as when the name was edited after the pick, this
+                // is said and OK is enabled again.
                 List<CustomInfo> customs = Database.Instance.GetCustoms("RealName = '" + textBoxRealName.Text.Replace("'", "''") + "' and Mobile ='" + lbmobile.Text.Replace("'", "''") + "'");
                 if (customs.Count > 0)
                 {
@@ -432,13 +432,17 @@ namespace GPSTracer
                         IsAddOK(true);
                     }
                 }
+                else
+                {
+                    MessageBox.Show("未获取有效客户");
+                    IsAddOK(true);
+                }
             }
             
         }
         /// <summary>
         /// The lookup key must match how CustomEdit stored the customer: the generated GUID for a
-        /// new one, name plus shown mobile for an existing one. The indexer throws if the list is
-        /// empty.
+        /// new one, name plus shown mobile for an existing one. No match leaves info null.
         /// </summary>
         private void buttonUpLoadPic_Click(object sender, EventArgs e)
         {
@@ -450,7 +454,8 @@ namespace GPSTracer
             }
             else
             {
-                info = Database.Instance.GetCustoms("RealName = '" + textBoxRealName.Text.Replace("'", "''") + "' and Mobile ='" + lbmobile.Text.Replace("'", "''") + "'")[0];
+                List<CustomInfo> customs = Database.Instance.GetCustoms("RealName = '" + textBoxRealName.Text.Replace("'", "''") + "' and Mobile ='" + lbmobile.Text.Replace("'", "''") + "'");
+                info = customs.Count > 0 ? customs[0] : null;
                 
             }
             customNewForm.Custom = info;

@@ -196,7 +196,8 @@ namespace GPSTracer {
 			this.labelCellInfo = new System.Windows.Forms.Label();
 			this.textBoxLocation = new System.Windows.Forms.TextBox();
 			this.label1 = new System.Windows.Forms.Label();
-			this.timerMoniter = new System.Windows.Forms.Timer();
+			this.components = new System.ComponentModel.Container();
+			this.timerMoniter = new System.Windows.Forms.Timer(this.components);
 			this.labelGPSStatus = new System.Windows.Forms.Label();
 			this.buttonGPS = new System.Windows.Forms.Button();
 			this.buttonCell = new System.Windows.Forms.Button();
@@ -239,6 +240,7 @@ namespace GPSTracer {
 			this.labelGPSStatus.Location = new System.Drawing.Point(102, 51);
 			this.labelGPSStatus.Name = "labelGPSStatus";
 			this.labelGPSStatus.Size = new System.Drawing.Size(42, 20);
+			this.labelGPSStatus.Text = "●";
 			// 
 			// buttonGPS
 			// 

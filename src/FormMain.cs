@@ -337,6 +337,7 @@ namespace GPSTracer
                 // Closing here means the handlers below are never subscribed, so the Closing
                 // handler only removes handlers that were never added.
                 fr.ShowDialog();
+                fr.Dispose();
                 if (!Database.Instance.IsRegistered())
                 {
                     // Closing without registering quits the app.
@@ -390,6 +391,7 @@ namespace GPSTracer
                 {
                     FormTaskDetail taskDetailForm = new FormTaskDetail(msgInfo);
                     taskDetailForm.ShowDialog();
+                    taskDetailForm.Dispose();
                 }
             }
         }
@@ -404,6 +406,7 @@ namespace GPSTracer
                 {
                     FormTaskDetail taskDetailForm = new FormTaskDetail(msgInfo);
                     taskDetailForm.ShowDialog();
+                    taskDetailForm.Dispose();
                 }
             }
         }
@@ -425,6 +428,7 @@ namespace GPSTracer
                 {
                     FormTaskDetail taskDetailForm = new FormTaskDetail(msgInfo);
                     taskDetailForm.ShowDialog();
+                    taskDetailForm.Dispose();
                 }
             }
         }
@@ -442,8 +446,10 @@ namespace GPSTracer
             CustomMgr.Instance.Refresh();
             //更新回访
             VisitMgr.Instance.Refresh();
-            // Items are added without clearing first, so each press appends the cached tasks again
-            // until NotifyTaskResult clears and rebuilds the lists.
+            // Both lists are cleared first, so the cached tasks are not listed twice while the
+            // refresh runs or after it fails.
+            this.listViewTasks.Items.Clear();
+            this.listViewNote.Items.Clear();
             List<GPSTracer.WebService.TaskInfo> tasks = TaskMgr.Instance.Tasks;
             if (tasks != null)
             {
@@ -553,24 +559,28 @@ namespace GPSTracer
         {
             FormRegister fr = new FormRegister();
             fr.ShowDialog();
+            fr.Dispose();
         }
 
         private void menuItemDeviceMgr_Click(object sender, EventArgs e)
         {
             FormCfgPosition devMgrForm = new FormCfgPosition();
             devMgrForm.ShowDialog();
+            devMgrForm.Dispose();
         }
 
         private void menuItemCfgTask_Click(object sender, EventArgs e)
         {
             FormCfgTask tirForm = new FormCfgTask();
             tirForm.ShowDialog();
+            tirForm.Dispose();
         }
 
         private void menuItemCfgReport_Click(object sender, EventArgs e)
         {
             FormCfgReport repForm = new FormCfgReport();
             repForm.ShowDialog();
+            repForm.Dispose();
         }
 
         private void menuItemExit_Click(object sender, EventArgs e)
@@ -589,6 +599,7 @@ namespace GPSTracer
             //工作日志
             FormWorkInfo worLogForm = new FormWorkInfo();
             worLogForm.ShowDialog();
+            worLogForm.Dispose();
 
             // Both lists are cleared first, so tasks already in the lists do not appear again.
             this.listViewTasks.Items.Clear();
@@ -607,6 +618,7 @@ namespace GPSTracer
         {
             FormCustomList detailListForm = new FormCustomList();
             detailListForm.ShowDialog();
+            detailListForm.Dispose();
             UpdateClocks();
         }
 
@@ -614,6 +626,7 @@ namespace GPSTracer
         {
             FormVisitList cusVisitForm = new FormVisitList();
             cusVisitForm.ShowDialog();
+            cusVisitForm.Dispose();
             UpdateClocks();
         }
 
@@ -624,6 +637,7 @@ namespace GPSTracer
             ClockMgr.Instance.OnRefreshed -= new EventHandler(NotifyClockResult);
             FormClockList clkshowForm = new FormClockList();
             clkshowForm.ShowDialog();
+            clkshowForm.Dispose();
             ClockMgr.Instance.OnRefreshed += new EventHandler(NotifyClockResult);
             // Rebuilt after the dialog closes, because reminders may have changed while it was
             // open.
@@ -634,6 +648,7 @@ namespace GPSTracer
         {
             FormReport rprtForm = new FormReport();
             rprtForm.ShowDialog();
+            rprtForm.Dispose();
         }
 
         private void menuItemCustomNewShort_Click(object sender, EventArgs e)
@@ -641,6 +656,7 @@ namespace GPSTracer
             //工作确认
             FormCustomNewShort shortForm = new FormCustomNewShort();
             shortForm.ShowDialog();
+            shortForm.Dispose();
         }
     }
 }

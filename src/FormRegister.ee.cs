@@ -94,8 +94,8 @@ namespace GPSTracer
         {
             bool bRet = true;
 
-            // Company ID is checked only for 1 to 10 characters after trimming; a non-numeric or
-            // out-of-range value passes here and makes int.Parse in CreateRegInfo throw.
+            // Company ID must be 1 to 10 characters after trimming and a number that int.Parse
+            // in CreateRegInfo takes.
             string strCompanyId = textBoxCompanyId.Text.Trim();
             if (strCompanyId.Length < 1)
             {
@@ -108,6 +108,15 @@ namespace GPSTracer
             if (strCompanyId.Length > 10)
             {
                 MessageBox.Show("企业编号长度不能超过10！", "输入错误",
+                        MessageBoxButtons.OK, MessageBoxIcon.Exclamation,
+                        MessageBoxDefaultButton.Button1);
+                textBoxCompanyId.Focus();
+                return false;
+            }
+            int iCompanyId;
+            if (!int.TryParse(strCompanyId, out iCompanyId))
+            {
+                MessageBox.Show("请输入数字！", "输入错误",
                         MessageBoxButtons.OK, MessageBoxIcon.Exclamation,
                         MessageBoxDefaultButton.Button1);
                 textBoxCompanyId.Focus();

@@ -101,7 +101,16 @@ namespace GPSTracer
                             info.L = rs.l;
 
                             GPSCheck check = new GPSCheck();
-                            if (check.ModifyCustomPosition(Database.Instance.RegInfo.UserName, info))
+                            bool bModified = false;
+                            try
+                            {
+                                bModified = check.ModifyCustomPosition(Database.Instance.RegInfo.UserName, info);
+                            }
+                            catch
+                            {
+                                // A network or service failure is shown as a failed confirmation.
+                            }
+                            if (bModified)
                             {
                                 MessageBox.Show("位置确认成功！", "恭喜", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                             }

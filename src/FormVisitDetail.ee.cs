@@ -95,6 +95,7 @@ namespace GPSTracer
             {
                 DialogResult = DialogResult.OK;
             }
+            form.Dispose();
         }
 
         private void buttonDelay_Click(object sender, EventArgs e)
@@ -117,9 +118,11 @@ namespace GPSTracer
                 detail.dateTimePickerVisit.Value = DateTime.Parse(Visit.Time);
                 detail.textBoxContent.Text = Visit.Content;
                 detail.ShowDialog();
+                detail.Dispose();
                 // After a postpone the form reports OK whatever the new-visit dialog returns.
                 this.DialogResult = DialogResult.OK;
             }
+            comfirm.Dispose();
         }
 
         private void buttonCancel_Click(object sender, EventArgs e)
@@ -131,6 +134,7 @@ namespace GPSTracer
             {
                 DialogResult = DialogResult.OK;
             }
+            form.Dispose();
         }
 
         private void menuItemCustomDetail_Click(object sender, EventArgs e)
@@ -141,6 +145,7 @@ namespace GPSTracer
                 FormCustomDetail form = new FormCustomDetail();
                 form.Custom = custom;
                 form.ShowDialog();
+                form.Dispose();
             }
         }
 
@@ -183,8 +188,17 @@ namespace GPSTracer
                         pos.L = Double.Parse(rs.l);
                         WebService.GPSCheck service = new WebService.GPSCheck();
                         // This web call runs synchronously on the UI thread, so the form is
-                        // unresponsive until it returns.
-                        if (service.VisitPos(Database.Instance.RegInfo.UserName, pos))
+                        // unresponsive until it returns; a network or service failure is shown
+                        // as a failed confirmation.
+                        bool bConfirmed = false;
+                        try
+                        {
+                            bConfirmed = service.VisitPos(Database.Instance.RegInfo.UserName, pos);
+                        }
+                        catch
+                        {
+                        }
+                        if (bConfirmed)
                         {
                             MessageBox.Show("位置确认成功！", "恭喜", MessageBoxButtons.OK,
                                 MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);

@@ -57,8 +57,8 @@ namespace GPSTracer
             // Goes back to the week's Sunday, since DayOfWeek is 0 for Sunday; on a Wednesday that
             // is 3 days back.
             dateTimePickerStart.Value = DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek);
-            // The end is Sunday plus 7, so the range covers 8 days including the next Sunday.
-            dateTimePickerEnd.Value = dateTimePickerStart.Value.AddDays(7);
+            // The end is Sunday plus 6, the week's Saturday, so the range covers 7 days.
+            dateTimePickerEnd.Value = dateTimePickerStart.Value.AddDays(6);
             ShowVisits();
         }
 
@@ -101,6 +101,7 @@ namespace GPSTracer
                     FormVisitDetail frm = new FormVisitDetail();
                     frm.Visit = vi;
                     frm.ShowDialog();
+                    frm.Dispose();
                 }
             }
         }
@@ -128,6 +129,7 @@ namespace GPSTracer
                     FormVisitDetail frm = new FormVisitDetail();
                     frm.Visit = vi;
                     frm.ShowDialog();
+                    frm.Dispose();
                 }
             }
         }

@@ -71,7 +71,7 @@ namespace GPSTracer
                 if(pos.LatitudeValid && pos.LongitudeValid)
                 {
                     buttonGPS.Enabled = true;
-                    strPos += string.Format("经度：{0}\r\n纬度：{1}\r\n", pos.Latitude, pos.Longitude);
+                    strPos += string.Format("经度：{0}\r\n纬度：{1}\r\n", pos.Longitude, pos.Latitude);
                 }
 
                 if (pos.SatellitesInViewCountValid)

@@ -75,6 +75,7 @@ namespace GPSTracer
             this.labelGPSStatus.Location = new System.Drawing.Point(101, 13);
             this.labelGPSStatus.Name = "labelGPSStatus";
             this.labelGPSStatus.Size = new System.Drawing.Size(42, 20);
+            this.labelGPSStatus.Text = "●";
             // 
             // buttonGPS
             // 

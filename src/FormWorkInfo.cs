@@ -66,6 +66,9 @@ namespace GPSTracer
                     else
                     {
                         MessageBox.Show("添加日志失败！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                        // Back to the last step, so Prev goes back to edit and Finish sends again.
+                        m_iStepIndex = 2;
+                        UpdateStatus(0);
                     }
                     // Buttons are re-enabled on failure too, so the user can press Finish again to
                     // retry with the same three texts.

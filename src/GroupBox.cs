@@ -13,7 +13,7 @@ namespace GPSTracer
             // inside the client area.
             Rectangle rc = new Rectangle(0, 0, (this.Width - 1), (this.Height - 1));
 
-            e.Graphics.DrawRectangle(new Pen(Color.Black), rc);
+            e.Graphics.DrawRectangle(Pens.Black, rc);
         }
     }
 }

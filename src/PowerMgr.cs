@@ -96,9 +96,9 @@ namespace GPSTracer
         public void Wakeup()
         {
 
-            // The flag values passed to SetSystemPowerState are used exactly as written. A null
-            // state name means the target is chosen by the flags alone.
-            SetSystemPowerState(null, 0x00100000, 0x1000);
+            // A null state name means the target is chosen by the flags alone: the on state,
+            // forced.
+            SetSystemPowerState(null, (int)PowerState.POWER_STATE_ON, 0x1000);
 
         }
 

@@ -53,14 +53,12 @@ namespace GPSTracer
 
                         if (System.IO.File.Exists(file))
                         {
-                            // Disposing the player when the using block ends may cut playback
-                            // short. AutoCloseStreamAfterPlaying hands ownership of the FileStream
-                            // to the player.
-                            using (Player p = new Player())
-                            {
-                                p.AutoCloseStreamAfterPlaying = true;
-                                p.Play(new System.IO.FileStream(file, FileMode.Open, FileAccess.Read));
-                            }
+                            // The player is not disposed here, which would cut playback short.
+                            // AutoCloseStreamAfterPlaying hands ownership of the FileStream to the
+                            // player.
+                            Player p = new Player();
+                            p.AutoCloseStreamAfterPlaying = true;
+                            p.Play(new System.IO.FileStream(file, FileMode.Open, FileAccess.Read));
                         }
                         break;
                 }

@@ -108,7 +108,8 @@ namespace GPSTracer {
                             }
                         }
 
-                    } catch {
+                    } catch (Exception ex) {
+                        MessageBox.Show(ex.Message);
                     } finally {
                         if (lit != null) {
                             lit.Enabled = false;
@@ -164,6 +165,8 @@ namespace GPSTracer {
                 process.Start();
             } catch (Exception ex) {
                 Console.WriteLine(ex.Message);
+            } finally {
+                process.Dispose();
             }
         }
     }

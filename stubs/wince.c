@@ -15,7 +15,7 @@
 #include <time.h>
 #include <unistd.h>
 
-#define E_FAIL ((intptr_t)0x80004005)
+#define E_FAIL ((intptr_t)(int32_t)0x80004005)   /* an HRESULT: negative */
 #define WAIT_TIMEOUT 258
 #define EVENT_RESET 2
 #define EVENT_SET 3

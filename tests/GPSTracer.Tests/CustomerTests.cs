@@ -359,41 +359,50 @@ namespace GPSTracer.Tests
             File.Delete(file);
         }
 
-        // Once closed, the form must stop watching the GPS, whose reads put off its idle close.
+        // The fix shows each value under its own name. Once closed, the form must stop watching
+        // the GPS, whose reads put off its idle close.
         [Fact]
         public void ThePositionIsConfirmedByCellFromTheListForTheSelectedCustomer()
         {
             ServerFixture.Register();
             CustomInfo ci = Steps.NewCustom(Steps.Unique("基站"));
             Form confirm = null;
+            string shown = null;
             Environment.SetEnvironmentVariable("GPSTRACER_CELL", "460,0,1234,5678");
             try
             {
-                using (Ui ui = new Ui())
+                Steps.WithGps(() =>
                 {
-                    FormCustomList list = Steps.OpenList(ci.RealName, 0);
-                    MenuItem position = Ui.Get<MenuItem>(list, "menuItemCustomPosition");
-                    Assert.False(position.Enabled);
-                    ui.OnForm = f =>
+                    GPSMgr.Instance.Open();
+                    using (Ui ui = new Ui())
                     {
-                        if (f is FormCustomPosition)
+                        FormCustomList list = Steps.OpenList(ci.RealName, 0);
+                        MenuItem position = Ui.Get<MenuItem>(list, "menuItemCustomPosition");
+                        Assert.False(position.Enabled);
+                        ui.OnForm = f =>
                         {
-                            confirm = f;
-                            Ui.Click(f, "buttonCell");
-                        }
-                    };
-                    Ui.Get<ListView>(list, "listViewCustoms").Items[0].Selected = true;
-                    Assert.True(position.Enabled);
-                    position.PerformClick();
-                    list.Close();
-                    Assert.Equal(new[] { "位置确认成功！" }, ui.Messages.ToArray());
-                    Assert.False(Ui.Get<Timer>(confirm, "timerMoniter").Enabled);
-                }
+                            if (f is FormCustomPosition)
+                            {
+                                confirm = f;
+                                Ui.Call(f, "timerMoniter_Tick", f, EventArgs.Empty);
+                                shown = Ui.Get<TextBox>(f, "textBoxLocation").Text;
+                                Ui.Click(f, "buttonCell");
+                            }
+                        };
+                        Ui.Get<ListView>(list, "listViewCustoms").Items[0].Selected = true;
+                        Assert.True(position.Enabled);
+                        position.PerformClick();
+                        list.Close();
+                        Assert.Equal(new[] { "位置确认成功！" }, ui.Messages.ToArray());
+                        Assert.False(Ui.Get<Timer>(confirm, "timerMoniter").Enabled);
+                    }
+                });
             }
             finally
             {
                 Environment.SetEnvironmentVariable("GPSTRACER_CELL", null);
             }
+            Assert.Contains("经度：114.3055\r\n纬度：30.5928", shown);
             Assert.Equal("460.0.1234.5678|0|0", ServerFixture.Stored(s => s.CustomPositions.Where(p => p.CustomId == ci.Id).Select(p => p.Cell + "|" + p.B + "|" + p.L).Single()));
         }
 

@@ -76,6 +76,22 @@ namespace GPSTracer.Tests
             return ri;
         }
 
+        /// <summary>
+        /// Runs action while the server answers no calls, as when the network is down.
+        /// </summary>
+        public static void Offline(Action action)
+        {
+            Server.Stop();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Server.Start("http://127.0.0.1:8741/");
+            }
+        }
+
         public static string NewMobile()
         {
             return "139" + (10000000 + Interlocked.Increment(ref s_iUser) * 7919).ToString("D8");

@@ -47,8 +47,9 @@ namespace GPSTracer.Tests
             using (Ui ui = new Ui())
             {
                 FormMain main = OpenRefreshed(ui);
-                // A second press must not list the same entries again.
+                // A second press must not list the same entries again, neither at once nor after.
                 Ui.Click(main, "buttonRefreshTask");
+                Assert.Equal(TaskMgr.Instance.Tasks.Count, Tasks(main, "listViewTasks").Count + Tasks(main, "listViewNote").Count);
                 ui.Until(() => Ui.Get<Button>(main, "buttonRefreshTask").Enabled);
                 ui.Until(() => Database.Instance.GetCustom(custom.Id) != null && Database.Instance.GetVisit(custom.Id) != null
                     && Database.Instance.GetClocks().Any(c => c.Id == clock.Id));

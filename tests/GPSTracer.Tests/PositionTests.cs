@@ -45,6 +45,7 @@ namespace GPSTracer.Tests
                 TextBox location = Ui.Get<TextBox>(form, "textBoxLocation");
                 Assert.Equal("基站:460.0.1234.5678", Ui.Get<Label>(form, "labelCellInfo").Text);
                 Assert.Equal("当前无可用位置信息！", location.Text);
+                Assert.NotEqual("", Ui.Get<Label>(form, "labelGPSStatus").Text);
                 // The form's monitor timer shows the fix every 10 s; made faster here.
                 Ui.Get<Timer>(form, "timerMoniter").Interval = 100;
                 Ui.Click(form, "buttonGPS");

@@ -100,6 +100,7 @@ namespace GPSTracer.Tests
         [InlineData(false, "31,121,5", "460,0,1234,5678", "J.考勤成功！", "460.0.1234.5678 30.5928,114.3055")]
         [InlineData(true, null, "460,0,9999,9999", "J.考勤成功！", "460.0.9999.9999 0,0")]
         [InlineData(true, null, null, "考勤失败！", null)]
+        [InlineData(true, null, "460,0,1234", "考勤失败！", null)]
         public void WithoutAGpsFixTheCellIsReportedElseTheReportFails(bool useGps, string gps, string cell, string status, string stored)
         {
             RegInfo ri = ServerFixture.Register();

@@ -98,6 +98,29 @@ namespace GPSTracer.Tests
             Assert.Null(Database.Instance.GetVisit(ci.Id));
         }
 
+        // The manual report succeeded, then the network fails as the position is sent.
+        [Theory]
+        [InlineData(typeof(FormVisitDetail))]
+        [InlineData(typeof(FormVisitComfirm))]
+        public void APositionThatCannotBeSentAfterTheReportIsShownAsFailed(Type type)
+        {
+            ServerFixture.Register();
+            VisitInfo vi = Steps.NewVisit(Steps.NewCustom(Steps.Unique("断网")), 1);
+            using (Ui ui = new Ui())
+            using (Form form = (Form)Activator.CreateInstance(type))
+            {
+                type.GetProperty("Visit").SetValue(form, vi);
+                form.Show();
+                ServerFixture.Offline(() =>
+                {
+                    Ui.Call(form, "NotifyReportResult", new ReportStatus { Status = "G.考勤成功！", cell = "", b = "30.5928", l = "114.3055" }, null);
+                    ui.Until(() => ui.Messages.Count > 0);
+                });
+                Assert.Equal(new[] { "位置确认失败！" }, ui.Messages.ToArray());
+                form.Close();
+            }
+        }
+
         // A timer-driven report (non-null EventArgs) comes first and must be ignored.
         [Fact]
         public void ThePositionOfAVisitInPersonIsSentAfterAManualReportOnly()

@@ -82,6 +82,37 @@ namespace GPSTracer.Tests
             Assert.Equal(1, ServerFixture.Stored(s => s.Customs.Count(c => c.RealName == ci.RealName)));
         }
 
+        // A name edited after the pick matches no customer: said so, for the save and the photo.
+        [Fact]
+        public void AnEditedNameOfAChosenCustomerIsReportedAndTheFormStaysUsable()
+        {
+            ServerFixture.Register();
+            CustomInfo ci = Steps.NewCustom(Steps.Unique("改名"));
+            using (Ui ui = new Ui())
+            using (FormCustomNewShort form = new FormCustomNewShort())
+            {
+                form.Show();
+                TextBox name = Ui.Get<TextBox>(form, "textBoxRealName");
+                ListBox suggestions = Ui.Get<ListBox>(form, "lbCustom");
+                Ui.Get<CheckBox>(form, "cbPhone").Checked = true;
+                name.Focus();
+                name.Text = ci.RealName.Substring(0, 3);
+                suggestions.SelectedItem = ci.RealName + ":" + ci.Mobile;
+                name.Focus();
+                name.Text = ci.RealName.Substring(0, 4);
+                Ui.Click(form, "buttonOk");
+                Assert.True(Ui.Get<Button>(form, "buttonOk").Enabled);
+                suggestions.SelectedItem = ci.RealName + ":" + ci.Mobile;
+                Ui.Click(form, "buttonOk");
+                Steps.Settle();
+                name.Text = ci.RealName.Substring(0, 4);
+                Ui.Click(form, "buttonUpLoadPic");
+                Assert.Equal(new[] { "未获取有效客户", "工作确认成功！", "未获取有效客户" }, ui.Messages.ToArray());
+                form.Close();
+            }
+            Assert.Equal(1, ServerFixture.Stored(s => s.Visits.Count(v => v.CustomId == ci.Id)));
+        }
+
         // Asked for before the refresh brings the new customer, the photo must not go to another.
         [Fact]
         public void ThePhotoAfterWorkConfirmationIsForTheNewCustomer()
@@ -163,6 +194,30 @@ namespace GPSTracer.Tests
             TaskMgr.Instance.SelfLevel = 0;
             Ui.Call(Database.Instance, "LoadLastWorkLog");
             Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd") + "|拜访三家|回访两家|竞品降价|8", string.Join("|", TaskMgr.Instance.LogTime, TaskMgr.Instance.Log1, TaskMgr.Instance.Log2, TaskMgr.Instance.Log3, TaskMgr.Instance.SelfLevel));
+        }
+
+        [Fact]
+        public void AWorkLogThatFailedToSendGoesBackToItsLastStep()
+        {
+            ServerFixture.Register();
+            using (Ui ui = new Ui())
+            using (FormWorkInfo form = new FormWorkInfo())
+            {
+                form.Show();
+                Ui.Get<ComboBox>(form, "comboBoxLevel").SelectedIndex = 5;
+                ServerFixture.Offline(() =>
+                {
+                    Step(form, "汇报");
+                    Step(form, "计划");
+                    Step(form, "反馈");
+                    ui.Until(() => ui.Messages.Count > 0);
+                    Ui.Click(form, "buttonPrev");
+                    Steps.Settle();
+                });
+                Assert.Equal(new[] { "添加日志失败！" }, ui.Messages.ToArray());
+                Assert.Equal("2/3 计划", Ui.Get<Label>(form, "labelStep").Text + " " + Ui.Get<TextBox>(form, "textBoxContent").Text);
+                form.Close();
+            }
         }
 
         [Theory]

@@ -80,6 +80,8 @@ namespace Microsoft.Wireless
         private delegate void RILNOTIFYCALLBACK(uint dwCode, IntPtr lpData, uint cbData, uint dwParam);
         private delegate void RILRESULTCALLBACK(uint dwCode, IntPtr hrCmdID, IntPtr lpData, uint cbData, uint dwParam);
 
+        private const uint RIL_RESULT_OK = 1;
+
         [DllImport("ril.dll")] static extern IntPtr RIL_GetCellTowerInfo(IntPtr hRil);
         [DllImport("ril.dll")] static extern IntPtr RIL_Hangup(IntPtr hRil);
         [DllImport("ril.dll")] static extern IntPtr RIL_Deinitialize(IntPtr hRil);
@@ -89,6 +91,10 @@ namespace Microsoft.Wireless
         /// </summary>
         private AutoResetEvent waithandle = new AutoResetEvent(false);
         private RILCELLTOWERINFO _towerDetails;
+        /// <summary>
+        /// Held while the radio layer may call back, so the collector keeps the delegate alive.
+        /// </summary>
+        private RILRESULTCALLBACK resultCallback;
 
         /// <summary>
         /// Gets CellTowerInfo
@@ -106,7 +112,7 @@ namespace Microsoft.Wireless
                     // requested, so the tower data arrives only through CellDataCallback.
                     ret = RIL_Initialize(
                         1u,
-                        new RILRESULTCALLBACK(this.CellDataCallback),
+                        this.resultCallback = new RILRESULTCALLBACK(this.CellDataCallback),
                         null,
                         0u,
                         0u,
@@ -122,10 +128,15 @@ namespace Microsoft.Wireless
                 if (ret == IntPtr.Zero)
                 {
                     ret = RIL_GetCellTowerInfo(hRil);
-                    // Blocks with no timeout until the callback signals, so _towerDetails is read
-                    // only after it has been filled.
-                    this.waithandle.WaitOne();
+                    // A negative result means the request failed and no callback will come; else
+                    // waits up to 10 s for the callback, so _towerDetails is read only after it
+                    // has been filled.
+                    bool answered = ret.ToInt64() >= 0 && this.waithandle.WaitOne(10000, false);
                     RIL_Deinitialize(hRil);
+                    if (!answered || this._towerDetails == null)
+                    {
+                        return null;
+                    }
 
                     CellTowerInfo info = new CellTowerInfo();
                     // Convert.ToInt32 throws OverflowException for a uint above int.MaxValue.
@@ -145,13 +156,17 @@ namespace Microsoft.Wireless
 
         /// <summary>
         /// Copies the result before signalling, so the waiting thread sees complete data. A new
-        /// instance is made on every call.
+        /// instance is made on every call; an error result or missing data leaves it null.
         /// </summary>
         private void CellDataCallback(uint dwCode, IntPtr hrCmdID, IntPtr lpData, uint cbData, uint dwParam)
         {
-            this._towerDetails = new RILCELLTOWERINFO();
+            this._towerDetails = null;
 
-            Marshal.PtrToStructure(lpData, this._towerDetails);
+            if (dwCode == RIL_RESULT_OK && lpData != IntPtr.Zero && cbData >= Marshal.SizeOf(typeof(RILCELLTOWERINFO)))
+            {
+                this._towerDetails = new RILCELLTOWERINFO();
+                Marshal.PtrToStructure(lpData, this._towerDetails);
+            }
 
             this.waithandle.Set();
         }

@@ -144,7 +144,10 @@ namespace Microsoft.Wireless
 			ret = SimGetRecordInfo(hSim, (IntPtr) SERVICE_PROVIDER, ref simRecord);
 
 			if (ret != IntPtr.Zero) 
+			{
+				SimDeinitialize(hSim);
 				throw new Exception("Could not read the service provider information from the SIM");
+			}
 
 			
 			// One byte more than the reported record size.
@@ -154,14 +157,16 @@ namespace Microsoft.Wireless
             ret = SimReadRecord(hSim, (IntPtr) SERVICE_PROVIDER, simRecord.dwRecordType, IntPtr.Zero, record, (IntPtr)record.Length, ref bytesRead);
 
 			if (ret != IntPtr.Zero) 
+			{
+				SimDeinitialize(hSim);
 				throw new Exception("Could not read the service provider from the SIM");
+			}
 
 			byte[] record2 = new byte[(int)bytesRead];
 
 			int j = 0;
-			// Keeps only bytes in the range 20 to 124 and drops the rest. record2 is sized to
-			// bytesRead, so each dropped byte leaves a trailing zero. For example, 12 bytes read
-			// with 4 dropped gives 4 '\0' characters at the end of the returned string.
+			// Keeps only bytes in the range 20 to 124 and drops the rest; j counts the kept ones,
+			// and only those are decoded.
 			for (int i=0;i<(int)bytesRead;i++) 
 			{
 				if (record[i] > 19 && record[i] < 125) 
@@ -174,7 +179,7 @@ namespace Microsoft.Wireless
 			// Releases the handle opened by SimInitialize.
 			SimDeinitialize(hSim);
 
-			return Encoding.ASCII.GetString(record2, 0, record2.Length);
+			return Encoding.ASCII.GetString(record2, 0, j);
 		}
 
 		#endregion
