@@ -304,7 +304,7 @@ namespace GPSTracer
 				//新建一个客户闹钟
 				GPSTracer.WebService.GPSCheck webGPS = new GPSTracer.WebService.GPSCheck();
 				// Success with an empty result refreshes the local clock list. Any non-empty
-				// result is shown to the user, and a false return is not reported.
+				// result is shown to the user, and a false return shows its error.
 				if (webGPS.NewClock(info, out strResult))
 				{
 					if (strResult == "")
@@ -315,6 +315,10 @@ namespace GPSTracer
 					{
 						MessageBox.Show(strResult, "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 					}
+				}
+				else
+				{
+					MessageBox.Show(strResult, "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				}
 			}
 			catch (System.Exception err)

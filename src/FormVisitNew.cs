@@ -234,6 +234,7 @@ namespace GPSTracer
 			FormCustomDetail __form = new FormCustomDetail();
 			__form.Custom = Custom;
 			__form.ShowDialog();
+			__form.Dispose();
 		}
 
 		private void buttonOk_Click(object sender, System.EventArgs e)
@@ -266,6 +267,7 @@ namespace GPSTracer
 						{
 							ClockMgr.Instance.Refresh();
 						}
+						__clockNew.Dispose();
 					}
 
 				}
