@@ -7,7 +7,7 @@ namespace GPSTracer
 {
     public partial class FormVisitDetail : Form
     {
-        #region ²Ù×÷
+        #region 操作
         public FormVisitDetail()
         {
             InitializeComponent();
@@ -24,7 +24,7 @@ namespace GPSTracer
         }
         #endregion
 
-        #region Ë½ÓÐ²Ù×÷
+        #region 私有操作
         private void inputPanelVisit_EnabledChanged(object sender, EventArgs e)
         {
             if (inputPanelVisit.Enabled)
@@ -89,8 +89,7 @@ namespace GPSTracer
         {
             FormVisitComfirm form = new FormVisitComfirm();
             form.Visit = this.Visit;
-            // Result 1, 2 and 3 are passed for confirm, postpone and cancel respectively.
-            form.Result = 1;
+            form.Result = (int)WebService.VISIT_STATUS.COMPLETION;
             if (form.ShowDialog() == DialogResult.OK)
             {
                 DialogResult = DialogResult.OK;
@@ -102,23 +101,23 @@ namespace GPSTracer
         {
             FormVisitComfirm comfirm = new FormVisitComfirm();
             comfirm.Visit = Visit;
-            comfirm.Result = 2;
+            comfirm.Result = (int)WebService.VISIT_STATUS.DELAY;
             if (comfirm.ShowDialog() == DialogResult.OK)
             {
-                FormVisitNew detail = new FormVisitNew();
-                detail.Custom = Database.Instance.GetCustom(Visit.CustomId);
+                FormVisitNew visitNew = new FormVisitNew();
+                visitNew.Custom = Database.Instance.GetCustom(Visit.CustomId);
                 if (Visit.Type == 0)
                 {
-                    detail.radioButtonPhone.Checked = true;
+                    visitNew.radioButtonPhone.Checked = true;
                 }
                 else
                 {
-                    detail.radioButtonVisit.Checked = true;
+                    visitNew.radioButtonVisit.Checked = true;
                 }
-                detail.dateTimePickerVisit.Value = DateTime.Parse(Visit.Time);
-                detail.textBoxContent.Text = Visit.Content;
-                detail.ShowDialog();
-                detail.Dispose();
+                visitNew.dateTimePickerVisit.Value = DateTime.Parse(Visit.Time);
+                visitNew.textBoxContent.Text = Visit.Content;
+                visitNew.ShowDialog();
+                visitNew.Dispose();
                 // After a postpone the form reports OK whatever the new-visit dialog returns.
                 this.DialogResult = DialogResult.OK;
             }
@@ -129,7 +128,7 @@ namespace GPSTracer
         {
             FormVisitComfirm form = new FormVisitComfirm();
             form.Visit = Visit;
-            form.Result = 3;
+            form.Result = (int)WebService.VISIT_STATUS.CANCEL;
             if (form.ShowDialog() == DialogResult.OK)
             {
                 DialogResult = DialogResult.OK;
@@ -214,7 +213,7 @@ namespace GPSTracer
         }
         #endregion
 
-        #region Ë½ÓÐ³ÉÔ±
+        #region 私有成员
         private WebService.VisitInfo m_visitInfo = null;
         #endregion
     }

@@ -98,14 +98,14 @@ namespace GPSTracer
 
             // A null state name means the target is chosen by the flags alone: the on state,
             // forced.
-            SetSystemPowerState(null, (int)PowerState.POWER_STATE_ON, 0x1000);
+            SetSystemPowerState(null, (int)PowerState.POWER_STATE_ON, (int)PowerRequirement.POWER_FORCE);
 
         }
 
         public void On()
         {
             // let GPS active all time
-            m_hGPSPowerReq = PowerMgr.SetPowerRequirement("GPS0:", DevicePowerState.D0, 0x00001001, null, 0);
+            m_hGPSPowerReq = PowerMgr.SetPowerRequirement("GPS0:", DevicePowerState.D0, (uint)(PowerRequirement.POWER_NAME | PowerRequirement.POWER_FORCE), null, 0);
             if (m_hGPSPowerReq != IntPtr.Zero)
             {
                 // Manual-reset event that stays signalled once set, so the wait loop sees the stop
@@ -161,9 +161,9 @@ namespace GPSTracer
 
         private void WaitThreadProc()
         {
-            // Sends PowerPolicyNotify message 3 with data 1 at thread start. The matching call
-            // with data 0 runs after the loop ends.
-            PowerPolicyNotify(3, 1);
+            // Enters unattended mode (data 1) at thread start. The matching call with data 0
+            // runs after the loop ends.
+            PowerPolicyNotify((int)PPN_Message.PPN_UNATTENDEDMODE, 1);
             MSGQUEUEOPTIONS msgOptions = new MSGQUEUEOPTIONS();
             msgOptions.bReadAccess = 1;
             // bReadAccess = 1 opens the reader end of the queue that On() created under the same
@@ -184,10 +184,10 @@ namespace GPSTracer
 
                     switch (result)
                     {
-                        case (int)WAIT_OBJECT_0:
+                        case WAIT_OBJECT_0:
                             bRunning = false;
                             break;
-                        case (int)WAIT_OBJECT_0 + 1:
+                        case WAIT_OBJECT_0 + 1:
                             POWER_BROADCAST pb = new POWER_BROADCAST(1024);
                             int dwBytes, dwFlags;
                             // A timeout of 0 makes this read non-blocking, because the wait has
@@ -218,7 +218,7 @@ namespace GPSTracer
                 Debug.WriteLine("PowerMgr run ...");
             }
 
-            PowerPolicyNotify(3, 0);
+            PowerPolicyNotify((int)PPN_Message.PPN_UNATTENDEDMODE, 0);
 
 
             // Cleanup runs on this thread after the stop event is seen. m_hPowerNotification may
