@@ -1294,7 +1294,7 @@ namespace GPSTracer
                     command.Parameters.Add(paremeter);
 
                     paremeter = command.CreateParameter();
-                    paremeter.Value = DateTime.Parse(ci.UpdateTime).ToString("yyyy-MM-dd HH:mm:ss"); ;
+                    paremeter.Value = DateTime.Parse(ci.UpdateTime).ToString("yyyy-MM-dd HH:mm:ss");
                     command.Parameters.Add(paremeter);
                    
                     command.ExecuteNonQuery();

@@ -43,17 +43,17 @@ namespace GPSTracer
 
 		private void FormDeviceMgr_Load(object sender, System.EventArgs e)
 		{
-            CellTowerInfo __cell = new CellTower().GetCellTowerInfo();
-            if (__cell != null)
+            CellTowerInfo cell = new CellTower().GetCellTowerInfo();
+            if (cell != null)
             {
-                this.labelCellInfo.Text = "基站:" + __cell.ToString();
+                this.labelCellInfo.Text = "基站:" + cell.ToString();
             }
-            GPSMgr __mgr = GPSMgr.Instance;
+            GPSMgr mgr = GPSMgr.Instance;
 
-            this.checkBoxUseGPS.Checked = __mgr.UseGPS;
-            this.checkBoxUseCell.Checked = __mgr.UseCell;
+            this.checkBoxUseGPS.Checked = mgr.UseGPS;
+            this.checkBoxUseCell.Checked = mgr.UseCell;
             // The mode is captured at load so Closed can tell whether the radio choice changed.
-            m_gpsMode = __mgr.Mode;
+            m_gpsMode = mgr.Mode;
 
 
             this.radioButtonGPSKeepOpen.Checked = (m_gpsMode == GPSMode.KeepOpen);
@@ -61,16 +61,16 @@ namespace GPSTracer
             // Only opening is offered; once the device is open the button stays disabled and this
             // form never closes it.
             this.buttonGPS.Text = "开启";
-            this.buttonGPS.Enabled = !__mgr.Opened;
+            this.buttonGPS.Enabled = !mgr.Opened;
 
             // The status refresh only runs while the GPS is open; the designer sets it to 10
             // seconds.
-            this.timerMoniter.Enabled = __mgr.Opened;
+            this.timerMoniter.Enabled = mgr.Opened;
 
-            this.numericUpDownMaxWait.Value = __mgr.MaxWait;
+            this.numericUpDownMaxWait.Value = mgr.MaxWait;
             // NumericUpDown throws if a stored value is outside its range, which is 2 to 10 for
             // PreWait and 2 to 30 for MaxWait.
-            this.numericUpDownPreWait.Value = __mgr.PreWait;
+            this.numericUpDownPreWait.Value = mgr.PreWait;
 
             this.UpdateGPSStatus();
 
@@ -78,22 +78,22 @@ namespace GPSTracer
 
 		private void FormDeviceMgr_Closed(object sender, System.EventArgs e)
 		{
-            GPSMgr __mgr = GPSMgr.Instance;
+            GPSMgr mgr = GPSMgr.Instance;
             // Saving is offered only when a setting differs from GPSMgr, so closing without
             // changes asks nothing.
             if ((m_gpsMode == GPSMode.KeepOpen && this.radioButtonGPSOpenClose.Checked) ||
                 (m_gpsMode == GPSMode.OpenClose && this.radioButtonGPSKeepOpen.Checked) ||
-                (__mgr.UseGPS != this.checkBoxUseGPS.Checked) || (__mgr.UseCell != this.checkBoxUseCell.Checked) ||
-                (__mgr.MaxWait != (int)this.numericUpDownMaxWait.Value) ||
-                (__mgr.PreWait != (int)this.numericUpDownPreWait.Value))
+                (mgr.UseGPS != this.checkBoxUseGPS.Checked) || (mgr.UseCell != this.checkBoxUseCell.Checked) ||
+                (mgr.MaxWait != (int)this.numericUpDownMaxWait.Value) ||
+                (mgr.PreWait != (int)this.numericUpDownPreWait.Value))
             {
                 if (MessageBox.Show("设置改变，是否保存？", "请确认", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
                 {
-                    __mgr.Mode = this.radioButtonGPSKeepOpen.Checked ? GPSMode.KeepOpen : GPSMode.OpenClose;
-                    __mgr.MaxWait = (int)this.numericUpDownMaxWait.Value;
-                    __mgr.PreWait = (int)this.numericUpDownPreWait.Value;
-                    __mgr.UseGPS = checkBoxUseGPS.Checked;
-                    __mgr.UseCell = checkBoxUseCell.Checked;
+                    mgr.Mode = this.radioButtonGPSKeepOpen.Checked ? GPSMode.KeepOpen : GPSMode.OpenClose;
+                    mgr.MaxWait = (int)this.numericUpDownMaxWait.Value;
+                    mgr.PreWait = (int)this.numericUpDownPreWait.Value;
+                    mgr.UseGPS = checkBoxUseGPS.Checked;
+                    mgr.UseCell = checkBoxUseCell.Checked;
                     Database.Instance.SaveGPS();
                 }
             }
@@ -108,33 +108,33 @@ namespace GPSTracer
 
 		private void UpdateGPSStatus()
 		{
-			GPSMgr __mgr = GPSMgr.Instance;
+			GPSMgr mgr = GPSMgr.Instance;
 
-			labelGPSStatus.ForeColor = __mgr.Opened ? Color.Green : Color.Red;
+			labelGPSStatus.ForeColor = mgr.Opened ? Color.Green : Color.Red;
 
-			GpsPosition __p = __mgr.LastPosition;
+			GpsPosition position = mgr.LastPosition;
 
-			if (__p != null)
+			if (position != null)
 			{
-				string __s = "";
+				string strLocation = "";
 				// Coordinates are shown only when both are valid, and an empty result falls back
 				// to the no-position message.
-				if (__p.LatitudeValid && __p.LongitudeValid)
+				if (position.LatitudeValid && position.LongitudeValid)
 				{
-					__s += string.Format("经度：{0}\r\n纬度：{1}\r\n", __p.Longitude, __p.Latitude);
+					strLocation += string.Format("经度：{0}\r\n纬度：{1}\r\n", position.Longitude, position.Latitude);
 				}
-				if (__p.SatellitesInViewCountValid)
+				if (position.SatellitesInViewCountValid)
 				{
-					__s += string.Format("可见卫星：{0}\r\n", __p.SatellitesInViewCount);
+					strLocation += string.Format("可见卫星：{0}\r\n", position.SatellitesInViewCount);
 				}
 
-				if (__s == "")
+				if (strLocation == "")
 				{
 					textBoxLocation.Text = "当前无可用位置信息！";
 				}
 				else
 				{
-					textBoxLocation.Text = __s;
+					textBoxLocation.Text = strLocation;
 				}
 			}
 			else
@@ -145,15 +145,15 @@ namespace GPSTracer
 
 		private void buttonGPS_Click(object sender, System.EventArgs e)
 		{
-            GPSMgr __mgr = GPSMgr.Instance;
+            GPSMgr mgr = GPSMgr.Instance;
 
-			if (!__mgr.Opened)
+			if (!mgr.Opened)
 			{
-				__mgr.Open();
+				mgr.Open();
 
 				// Open may fail and leave Opened false; the button then stays enabled so the user
 				// can try again.
-				this.buttonGPS.Enabled = !__mgr.Opened;
+				this.buttonGPS.Enabled = !mgr.Opened;
 				this.timerMoniter.Enabled = true;
 			}
 		}

@@ -129,7 +129,7 @@ namespace GPSTracer
             {
                 menuItemPicUpload.Enabled = true;
                 // New visits are allowed only while the filter is at index 3 ("无回访客户").
-                menuItemVisitNew.Enabled = comboBox1.SelectedIndex == 3 ? true : false;
+                menuItemVisitNew.Enabled = comboBox1.SelectedIndex == 3;
                 menuItemVisitDetail.Enabled = true;
                 menuItemCustomModify.Enabled = true;
                 menuItemCustomPosition.Enabled = true;

@@ -198,9 +198,9 @@ namespace GPSTracer
                  m_customInfo.isPrivate = cbPrivite.Checked ? "1" : "0";
                 try
                 {
-                    GPSTracer.WebService.GPSCheck m_webCustom = new GPSTracer.WebService.GPSCheck();
+                    GPSTracer.WebService.GPSCheck webService = new GPSTracer.WebService.GPSCheck();
                     string strResult = "";
-                    if (m_webCustom.NewCustom(Database.Instance.RegInfo.UserName, m_customInfo, postion, out strResult))
+                    if (webService.NewCustom(Database.Instance.RegInfo.UserName, m_customInfo, postion, out strResult))
                     {
                         //增加生日闹钟
                         if (this.cbBirthday.Checked)
@@ -209,21 +209,21 @@ namespace GPSTracer
                             // The dropdown text is "N小时", so stripping the suffix and negating
                             // gives the hour offset for NewClock. The items run from 1 to 36, so
                             // the value is always between -36 and -1.
-                            int PreDays = -int.Parse(comboBox1.Text.Replace("小时", ""));
+                            int preHours = -int.Parse(comboBox1.Text.Replace("小时", ""));
                             String content = "[生日提醒]姓名：" + m_customInfo.RealName + "；电话："
                                 + m_customInfo.Mobile + "；单位：" + m_customInfo.CompanyName;
                             // A reminder is created only after the customer has been added
                             // successfully. A failed reminder shows its own message but does not
                             // undo the add.
-                            NewClock(dateTimePickerBirthday, content, PreDays);
+                            NewClock(dateTimePickerBirthday, content, preHours);
                         }
                         if (cbSpecial.Checked)
                         {
-                            int PreDay = -int.Parse(comboBox2.Text.Replace("小时", ""));
+                            int preHours = -int.Parse(comboBox2.Text.Replace("小时", ""));
                             String content = "[纪念日提醒]姓名：" + m_customInfo.RealName + "；电话："
                                 + m_customInfo.Mobile + "；单位：" + m_customInfo.CompanyName
                                 + "；纪念日说明：" + m_customInfo.SpecialInfo;
-                            NewClock(dateTimePickerSpecialDay, content, PreDay);
+                            NewClock(dateTimePickerSpecialDay, content, preHours);
 
                         }
                         CustomMgr.Instance.Refresh();
@@ -262,9 +262,9 @@ namespace GPSTracer
                 m_customInfo.isPrivate = cbPrivite.Checked ? "1" : "0";
                 try
                 {
-                    GPSTracer.WebService.GPSCheck m_webCustom = new GPSTracer.WebService.GPSCheck();
+                    GPSTracer.WebService.GPSCheck webService = new GPSTracer.WebService.GPSCheck();
                     string strResult = "";
-                    if (m_webCustom.ModifyCustom(Database.Instance.RegInfo.UserName, m_customInfo, postion, out strResult))
+                    if (webService.ModifyCustom(Database.Instance.RegInfo.UserName, m_customInfo, postion, out strResult))
                     {
                         CustomMgr.Instance.Refresh();
 
@@ -289,14 +289,14 @@ namespace GPSTracer
             }
         }
 
-        private void NewClock(DateTimePicker dateTimePickerBirthday, String strcontent, int preDays)
+        private void NewClock(DateTimePicker datePicker, String strcontent, int preHours)
         {
             GPSTracer.WebService.ClockInfo info = new GPSTracer.WebService.ClockInfo();
             info.Username = Database.Instance.RegInfo.UserName;
-            // preDays is zero or negative, so the reminder fires that many hours before midnight
+            // preHours is zero or negative, so the reminder fires that many hours before midnight
             // of the picked date. For example, a birthday of 2020-05-10 with 12 hours picked gives
             // "2020-05-09 12:00:00".
-            info.Time = dateTimePickerBirthday.Value.Date.AddHours(preDays).ToString("yyyy-MM-dd HH:mm:ss");
+            info.Time = datePicker.Value.Date.AddHours(preHours).ToString("yyyy-MM-dd HH:mm:ss");
             info.Content = strcontent;
             string strResult = "";
 			try
@@ -437,7 +437,7 @@ namespace GPSTracer
             // Confirm needs a name, a category and a mobile number. CheckInput checks only name
             // and category, so the mobile requirement is enforced here alone.
             if (textBoxRealName.Text.Trim() != "" &&
-                comboBoxType.Text.ToString() != "" && textBoxMobile.Text.Trim() != "")
+                comboBoxType.Text != "" && textBoxMobile.Text.Trim() != "")
             {
                 menuItem1.Enabled = true;
             }

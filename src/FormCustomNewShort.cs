@@ -364,7 +364,7 @@ namespace GPSTracer
                         IsAddOK(true);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     MessageBox.Show("工作确认失败！\n请检查网络是否正常", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                     IsAddOK(true);
@@ -426,7 +426,7 @@ namespace GPSTracer
                             IsAddOK(true);
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         MessageBox.Show("工作确认失败！\n请检查网络是否正常", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                         IsAddOK(true);
@@ -446,7 +446,7 @@ namespace GPSTracer
         /// </summary>
         private void buttonUpLoadPic_Click(object sender, EventArgs e)
         {
-            FormPicUpload customNewForm = new FormPicUpload();
+            FormPicUpload picUploadForm = new FormPicUpload();
             CustomInfo info;
             if (btnDel.Visible == false)
             {
@@ -458,14 +458,14 @@ namespace GPSTracer
                 info = customs.Count > 0 ? customs[0] : null;
                 
             }
-            customNewForm.Custom = info;
+            picUploadForm.Custom = info;
             if (info == null)
             {
                 MessageBox.Show("未获取有效客户");
             }
             else
             {
-                customNewForm.ShowDialog();
+                picUploadForm.ShowDialog();
             }
         }
 
@@ -486,11 +486,11 @@ namespace GPSTracer
                 if (customs.Count > 0)
                 {
                     lbCustom.Visible = true;
-                    foreach (CustomInfo i in customs)
+                    foreach (CustomInfo custom in customs)
                     {
                         // Entries are "name:mobile"; the selection handler splits on ':' so a name
                         // containing ':' would be split wrongly.
-                        lbCustom.Items.Add(i.RealName + ":" + i.Mobile);
+                        lbCustom.Items.Add(custom.RealName + ":" + custom.Mobile);
                     }
                 }
                 else

@@ -115,30 +115,30 @@ namespace GPSTracer {
 		private void buttonOkGPS_Click(object sender, System.EventArgs e)
 		{
 			// GPS确认
-			WebService.CustomPositionInfo at = new WebService.CustomPositionInfo();
+			WebService.CustomPositionInfo cpi = new WebService.CustomPositionInfo();
 
-			at.Id = this.Custom.Id;
-			at.Cell = "";
+			cpi.Id = this.Custom.Id;
+			cpi.Cell = "";
 			// B carries latitude and L longitude.
-			at.B = this.pos.Latitude.ToString();
-			at.L = this.pos.Longitude.ToString();
+			cpi.B = this.pos.Latitude.ToString();
+			cpi.L = this.pos.Longitude.ToString();
 
-			UpdateCustomPos(at);
+			UpdateCustomPos(cpi);
 		}
 
 		private void buttonCell_Click(object sender, System.EventArgs e)
 		{
 			// 基站确认
-			WebService.CustomPositionInfo at = new WebService.CustomPositionInfo();
+			WebService.CustomPositionInfo cpi = new WebService.CustomPositionInfo();
 
-			at.Id = this.Custom.Id;
-			at.Cell = this.cti.ToString();
+			cpi.Id = this.Custom.Id;
+			cpi.Cell = this.cti.ToString();
 			// For a cell fix the coordinates are sent as "0" and the tower text goes in Cell; a
 			// GPS fix sends an empty Cell instead.
-			at.B = "0";
-			at.L = "0";
+			cpi.B = "0";
+			cpi.L = "0";
 			
-			UpdateCustomPos(at);
+			UpdateCustomPos(cpi);
 		}
 
 		private void UpdateCustomPos(WebService.CustomPositionInfo cpi)

@@ -542,14 +542,14 @@ namespace GPSTracer
             // Reminders are read from the local database for the current time, not from the web
             // service result.
             List<GPSTracer.WebService.ClockInfo> clocks = Database.Instance.GetClocks(DateTime.Now);
-            foreach (GPSTracer.WebService.ClockInfo cock in clocks)
+            foreach (GPSTracer.WebService.ClockInfo clock in clocks)
             {
                 // Throws if a stored time string cannot be parsed, and the list is then left
                 // partly filled.
-                ListViewItem item = new ListViewItem(DateTime.Parse(cock.Time).ToString("MM-dd HH:mm"));
-                item.Tag = cock;
+                ListViewItem item = new ListViewItem(DateTime.Parse(clock.Time).ToString("MM-dd HH:mm"));
+                item.Tag = clock;
                 ListViewItem.ListViewSubItem subItem = new ListViewItem.ListViewSubItem();
-                subItem.Text = cock.Content;
+                subItem.Text = clock.Content;
                 item.SubItems.Add(subItem);
                 this.listViewClocks.Items.Add(item);
             }

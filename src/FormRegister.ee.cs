@@ -6,14 +6,14 @@ namespace GPSTracer
 {
     public partial class FormRegister : Form
     {
-        #region ²Ù×÷
+        #region 操作
         public FormRegister()
         {
             InitializeComponent();
         }
         #endregion
 
-        #region Ë½ÓÐ²Ù×÷
+        #region 私有操作
         private void FormRegister_Load(object sender, EventArgs e)
         {
             // The stored registration doubles as the mode switch: none means a new device
@@ -89,7 +89,7 @@ namespace GPSTracer
         }
         #endregion
 
-        #region ×¢²áÏà¹Ø
+        #region 注册相关
         private bool CheckInput()
         {
             bool bRet = true;
@@ -265,7 +265,7 @@ namespace GPSTracer
         }
         #endregion
 
-        #region ÐÞ¸ÄÏà¹Ø
+        #region 修改相关
         private bool ModifyRegInfo()
         {
             bool bRet = false;
@@ -329,7 +329,7 @@ namespace GPSTracer
         }
         #endregion
 
-        #region Í¨ÓÃ²Ù×÷
+        #region 通用操作
         private void timerWaitReg_Tick(object sender, EventArgs e)
         {
             if (m_bRegMode)
@@ -355,7 +355,7 @@ namespace GPSTracer
         }
         #endregion
 
-        #region Ë½ÓÐ³ÉÔ±
+        #region 私有成员
         private bool m_bRegMode = true;
         private GPSTracer.WebService.RegInfo m_regInfo = null;
         private string m_strMsg = null;

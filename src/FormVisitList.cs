@@ -162,8 +162,7 @@ namespace GPSTracer
         {
             CustomInfo ci = Database.Instance.GetCustom(vi.CustomId);
             // A missing customer record gives an empty name instead of failing the row.
-            string str = string.Format("[{0}][{1}]{2}", ((vi.Type == 0) ? "电话回访" : "见面回访"), ((ci != null) ? ci.RealName : ""), vi.Content);
-            return str;
+            return string.Format("[{0}][{1}]{2}", ((vi.Type == 0) ? "电话回访" : "见面回访"), ((ci != null) ? ci.RealName : ""), vi.Content);
         }
 
         private void radioButton1_CheckedChanged(object sender, EventArgs e)

@@ -231,49 +231,49 @@ namespace GPSTracer
 
 		private void menuItemCustomDetial_Click(object sender, System.EventArgs e)
 		{
-			FormCustomDetail __form = new FormCustomDetail();
-			__form.Custom = Custom;
-			__form.ShowDialog();
-			__form.Dispose();
+			FormCustomDetail form = new FormCustomDetail();
+			form.Custom = Custom;
+			form.ShowDialog();
+			form.Dispose();
 		}
 
 		private void buttonOk_Click(object sender, System.EventArgs e)
 		{
-			VisitInfo __info = new VisitInfo();
+			VisitInfo info = new VisitInfo();
 
 			// The button is disabled while the call runs to stop duplicate submissions, and it is
 			// re-enabled only on failure, so a successful visit cannot be posted twice.
 			button1.Enabled = false;
-			__info.CustomId = Custom.Id;
+			info.CustomId = Custom.Id;
 			// 0 is a phone visit and 1 is in-person; GetClockText relies on the same mapping.
-			__info.Type = radioButtonPhone.Checked ? 0 : 1;
+			info.Type = radioButtonPhone.Checked ? 0 : 1;
 			// The time is sent as text with seconds; the reminder below parses this same string
 			// back into a DateTime.
-			__info.Time = this.dateTimePickerVisit.Value.ToString("yyyy-MM-dd HH:mm:ss");
-			__info.Content = textBoxContent.Text;
+			info.Time = this.dateTimePickerVisit.Value.ToString("yyyy-MM-dd HH:mm:ss");
+			info.Content = textBoxContent.Text;
 			try
 			{
-				GPSCheck __check = new GPSCheck();
-				string __error;
-				if (__check.NewVisit(Database.Instance.RegInfo.UserName, __info, out __error)) 
+				GPSCheck webService = new GPSCheck();
+				string strResult;
+				if (webService.NewVisit(Database.Instance.RegInfo.UserName, info, out strResult)) 
 				{
 					if (MessageBox.Show("新建回访成功！\n是否添加到定时提醒？","恭喜",MessageBoxButtons.YesNo,MessageBoxIcon.Question,MessageBoxDefaultButton.Button1) == DialogResult.Yes)
 					{
-						FormClockNew __clockNew = new FormClockNew();
+						FormClockNew clockNew = new FormClockNew();
 						
-						__clockNew.dateTimePickerClock.Value = System.DateTime.Parse(__info.Time);
-						__clockNew.textBoxContent.Text = GetClockText(__info);
-						if (__clockNew.ShowDialog() == DialogResult.OK)
+						clockNew.dateTimePickerClock.Value = System.DateTime.Parse(info.Time);
+						clockNew.textBoxContent.Text = GetClockText(info);
+						if (clockNew.ShowDialog() == DialogResult.OK)
 						{
 							ClockMgr.Instance.Refresh();
 						}
-						__clockNew.Dispose();
+						clockNew.Dispose();
 					}
 
 				}
 				else 
 				{
-					MessageBox.Show(__error,"错误",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
+					MessageBox.Show(strResult,"错误",MessageBoxButtons.OK,MessageBoxIcon.Exclamation,MessageBoxDefaultButton.Button1);
 					button1.Enabled = true;
 				}
 			}

@@ -57,11 +57,11 @@ namespace GPSTracer {
             GpsPosition position = args.Position;
             //check to see if a position was returned. i.e. when we hit the timeout
             if ((position.LatitudeValid == true) && (position.LongitudeValid == true)) {
-                GPSLocation instance = new GPSLocation();
-                instance.Cell = "";
-                instance.B = position.Latitude;
-                instance.L = position.Longitude;
-                m_lastLocation = instance;
+                GPSLocation location = new GPSLocation();
+                location.Cell = "";
+                location.B = position.Latitude;
+                location.L = position.Longitude;
+                m_lastLocation = location;
             }
         }
 
@@ -114,11 +114,11 @@ namespace GPSTracer {
                     // Returns null when no position exists or either coordinate is invalid.
                     if (position != null) {
                         if ((position.LatitudeValid == true) && (position.LongitudeValid == true)) {
-                            GPSLocation instance = new GPSLocation();
-                            instance.Cell = "";
-                            instance.B = position.Latitude;
-                            instance.L = position.Longitude;
-                            return instance;
+                            GPSLocation location = new GPSLocation();
+                            location.Cell = "";
+                            location.B = position.Latitude;
+                            location.L = position.Longitude;
+                            return location;
                         }
                     }
                     return null;

@@ -78,25 +78,25 @@ namespace GPSTracer
 			// types at once.
 			lock(Instance)
 			{
-				PicType[] __pics = null;
+				PicType[] pics = null;
 				try
 				{
-					GPSCheck __check = new GPSCheck();
-					__pics = __check.GetPicTypes(Database.Instance.RegInfo.CompanyId.ToString(), "");
-					if (__pics != null && __pics.Length > 0)
+					GPSCheck webService = new GPSCheck();
+					pics = webService.GetPicTypes(Database.Instance.RegInfo.CompanyId.ToString(), "");
+					if (pics != null && pics.Length > 0)
 					{
-						foreach(PicType __p in __pics)
+						foreach(PicType pic in pics)
 						{
-							Database.Instance.AddType(__p);
+							Database.Instance.AddType(pic);
 						}
 					}
 				}
 				catch(Exception)
 				{
-					__pics = null;
+					pics = null;
 				}
 
-				if (OnRefreshed != null) OnRefreshed(__pics,null);
+				if (OnRefreshed != null) OnRefreshed(pics,null);
 			}
 		}
 

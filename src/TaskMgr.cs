@@ -152,13 +152,13 @@ namespace GPSTracer
                             m_lstTasks.AddRange(lstLog);
                             Database.Instance.SaveTask();
 
-                            WebService.ClockInfo[] cirs = null;
+                            WebService.ClockInfo[] clocks = null;
                             // Clocks are fetched only when new tasks or logs arrived, so an empty
                             // or null reply skips both the clock sync and the sound.
-                            cirs = webSrv.GetClocks(Database.Instance.RegInfo.UserName, Database.Instance.GetClockLastTime());
-                            if (cirs != null)
+                            clocks = webSrv.GetClocks(Database.Instance.RegInfo.UserName, Database.Instance.GetClockLastTime());
+                            if (clocks != null)
                             {
-                                foreach (WebService.ClockInfo ci in cirs)
+                                foreach (WebService.ClockInfo ci in clocks)
                                 {
                                     Database.Instance.AddClock(ci);
                                 }
@@ -206,7 +206,7 @@ namespace GPSTracer
 
         public void LoadFromString(string strData)
         {
-            string[] rows = (strData).Split('$');
+            string[] rows = strData.Split('$');
             foreach (string strRow in rows)
             {
                 string[] cols = strRow.Split('|');

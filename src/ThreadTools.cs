@@ -16,11 +16,11 @@ namespace GPSTracer
 		/// </summary>
 		public static Thread BackgroundRun(ThreadStart start)
 		{
-			Thread __t = new Thread(start);
-			__t.IsBackground = true;
-			__t.Start();
+			Thread thread = new Thread(start);
+			thread.IsBackground = true;
+			thread.Start();
 
-			return __t;
+			return thread;
 		}
 	}
 }

@@ -40,10 +40,10 @@ namespace GPSTracer {
                 CustomInfo[] customInfoArray = null;
 
                 try {
-                    GPSCheck instance = new GPSCheck();
+                    GPSCheck webService = new GPSCheck();
 
                     // Requests only records newer than the latest stored time.
-                    customInfoArray = instance.GetCustoms(Database.Instance.RegInfo.UserName, Database.Instance.GetCustomLastTime());
+                    customInfoArray = webService.GetCustoms(Database.Instance.RegInfo.UserName, Database.Instance.GetCustomLastTime());
 
                     if (customInfoArray != null) {
                         foreach (CustomInfo customInfo in customInfoArray) {
@@ -80,9 +80,9 @@ namespace GPSTracer {
                 VisitInfo[] visitInfoArray = null;
 
                 try {
-                    GPSCheck instance = new GPSCheck();
+                    GPSCheck webService = new GPSCheck();
 
-                    visitInfoArray = instance.GetVisits(Database.Instance.RegInfo.UserName, Database.Instance.GetVisitLastTime());
+                    visitInfoArray = webService.GetVisits(Database.Instance.RegInfo.UserName, Database.Instance.GetVisitLastTime());
 
                     // An empty result is reported the same way as a failure, with a null sender.
                     if (visitInfoArray != null && visitInfoArray.Length > 0) {

@@ -50,31 +50,30 @@ namespace GPSTracer {
 
                         Database.Instance.Open();
 
-                        String fileName = Assembly.GetExecutingAssembly().Location;
-                        fileName = Path.GetDirectoryName(fileName);
-                        String filePath1 = Path.Combine(fileName, "GPSTracer.dat");
+                        String appDir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+                        String dataFilePath = Path.Combine(appDir, "GPSTracer.dat");
 
                         bool bNeedSaveRegInfo = false;
                         // Registration info is read before a possible delete, so it can be written
                         // back into the fresh database.
-                        if (File.Exists(filePath1)) {
+                        if (File.Exists(dataFilePath)) {
                             //GPSTracer.datがある場合
                             bNeedSaveRegInfo = Database.Instance.LoadRegInfo();
 
                             //GPSTracer.datとstartup.exeの作成日を比較する
                             //startup.exeの方が新しい場合は、GPSTracer.datを消去する。
-                            DateTime fileDate = File.GetCreationTime(filePath1);
+                            DateTime fileDate = File.GetCreationTime(dataFilePath);
 
-                            String filePath2 = Path.Combine(fileName, "Startup.exe");
-                            DateTime exeDate = File.GetCreationTime(filePath2);
+                            String startupFilePath = Path.Combine(appDir, "Startup.exe");
+                            DateTime exeDate = File.GetCreationTime(startupFilePath);
 
                             // A data file older than Startup.exe is discarded.
                             if (fileDate < exeDate) {
                                 //消すときは、データベースを強制閉鎖
-                                filePath1 = Path.Combine(fileName, "GPSTracer.dat");
+                                dataFilePath = Path.Combine(appDir, "GPSTracer.dat");
                                 // The database must be closed before its file can be deleted.
                                 Database.Instance.Close();
-                                File.Delete(filePath1);
+                                File.Delete(dataFilePath);
                             }
                         }
 

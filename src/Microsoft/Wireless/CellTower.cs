@@ -118,7 +118,7 @@ namespace Microsoft.Wireless
                         0u,
                         out hRil);
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     // Any exception during initialisation is reported to the caller as null.
                     return null;

@@ -39,13 +39,13 @@ namespace Microsoft.Wireless
                 char[] cAddress = PhoneNumber.ToCharArray();
                 // Pinning keeps the array from moving while PhoneMakeCall reads it. The pointer is
                 // valid only inside this block.
-                fixed (char *pCorrectly = cAddress) 
+                fixed (char *pAddress = cAddress) 
                 {
                     PhoneMakeCallInfo pmci = new PhoneMakeCallInfo();
 
                     // cbSize has to hold the size of the structure.
                     pmci.cbSize = (IntPtr)Marshal.SizeOf(pmci);
-                    pmci.pszDestAddress = (IntPtr)pCorrectly;
+                    pmci.pszDestAddress = (IntPtr)pAddress;
 
                     if (PromptBeforeCall) 
                     {

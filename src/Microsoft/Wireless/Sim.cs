@@ -162,7 +162,7 @@ namespace Microsoft.Wireless
 				throw new Exception("Could not read the service provider from the SIM");
 			}
 
-			byte[] record2 = new byte[(int)bytesRead];
+			byte[] printable = new byte[(int)bytesRead];
 
 			int j = 0;
 			// Keeps only bytes in the range 20 to 124 and drops the rest; j counts the kept ones,
@@ -171,7 +171,7 @@ namespace Microsoft.Wireless
 			{
 				if (record[i] > 19 && record[i] < 125) 
 				{
-					record2[j] = record[i];
+					printable[j] = record[i];
 					j++;
 				}
 			}
@@ -179,7 +179,7 @@ namespace Microsoft.Wireless
 			// Releases the handle opened by SimInitialize.
 			SimDeinitialize(hSim);
 
-			return Encoding.ASCII.GetString(record2, 0, j);
+			return Encoding.ASCII.GetString(printable, 0, j);
 		}
 
 		#endregion
