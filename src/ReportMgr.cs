@@ -112,8 +112,7 @@ namespace GPSTracer
                 {
                     string t1 = DateTime.Now.ToString("HH:mm");
                     // Times are compared as HH:mm strings. t2 lets a tick up to 30 seconds before
-                    // the minute match it, t3 one up to a minute before. For example, at 14:29:40
-                    // t2 is "14:30".
+                    // the minute match it. For example, at 14:29:40 t2 is "14:30".
                     string t2 = DateTime.Now.AddMinutes(0.5).ToString("HH:mm");
                     string t3 = DateTime.Now.AddMinutes(1).ToString("HH:mm");
                     foreach (AutoTimer timer in Instance.Timers)
@@ -137,7 +136,7 @@ namespace GPSTracer
                                 }
                             }
                             //开始发送位置
-                            if (timer.WorkTime == t1 || timer.WorkTime == t2 || timer.WorkTime == t3)
+                            if (timer.WorkTime == t1 || timer.WorkTime == t2 || timer.WorkTime == t1)
                             {
                                 // Last is set before sending, so later ticks in the same minute do
                                 // not send again.

@@ -200,18 +200,24 @@ namespace GPSTracer.Tests
         }
 
         [Theory]
-        [InlineData(true, true, true, false, true)]
-        [InlineData(true, true, false, false, false)]
-        [InlineData(false, true, true, false, false)]
-        [InlineData(true, false, true, false, false)]
-        [InlineData(true, true, true, true, false)]
-        public void ATimedReportIsSentAtItsTimeOnlyWhenSwitchedOnForToday(bool autoReport, bool timerOn, bool today, bool sentToday, bool sent)
+        [InlineData(true, true, true, false, true, 15)]
+        [InlineData(true, true, false, false, false, 15)]
+        [InlineData(false, true, true, false, false, 15)]
+        [InlineData(true, false, true, false, false, 15)]
+        [InlineData(true, true, true, true, false, 15)]
+        [InlineData(true, true, true, false, false, 60)]
+        public void ATimedReportIsSentAtItsTimeOnlyWhenSwitchedOnForToday(bool autoReport, bool timerOn, bool today, bool sentToday, bool sent, int ahead)
         {
             RegInfo ri = ServerFixture.Register();
             Environment.SetEnvironmentVariable("GPSTRACER_GPS", "30.5,114.25,6");
             AutoTimer timer = new AutoTimer();
-            // Within the minute AutoReport takes for now.
-            timer.Time = DateTime.Now.AddSeconds(15).ToString("HH:mm");
+            // 15 s ahead is within the minute AutoReport takes for now. 60 s ahead, early in a minute,
+            // is the next minute, which begins more than 30 s later and is left to a later tick.
+            while (ahead > 30 && DateTime.Now.Second >= 25)
+            {
+                Thread.Sleep(1000);
+            }
+            timer.Time = DateTime.Now.AddSeconds(ahead).ToString("HH:mm");
             for (int day = 0; day < 7; day++)
             {
                 timer.AutoDays[day] = day != (int)DateTime.Today.DayOfWeek || today;
